@@ -514,7 +514,7 @@ namespace BiSkinTool
         //pPartStartPointY : 需要截取部分的开始点的Y轴坐标
         //pPartWidth : 需要截取部分的宽度
         //pPartHeight : 需要截取部分的高度
-        private static Bitmap GetPart(
+        internal static Bitmap GetPart(
             Image originalImg, 
             int pPartStartPointX, 
             int pPartStartPointY, 

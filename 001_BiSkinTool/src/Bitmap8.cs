@@ -33,4 +33,13 @@ namespace BiSkinTool
         public const string keyPanel = @"\res\template\keyPanel.css";
     }
 
+    /// <summary>
+    /// Every template picture's name starts with prefix followed by a number (tpl0, tpl1...);
+    /// suffix is added when such a name is written into a skin's css.
+    /// </summary>
+    public struct TemplateFilePrefix
+    {
+        public const string prefix = "tpl";
+        public const string suffix = "";
+    }
 }

@@ -1,0 +1,62 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace BiSkinTool
+{
+    /// <summary>
+    /// The BACK entries of the background template, shown by their DEMO pictures; a click applies
+    /// the entry's key panel style (keyPanel.css) and cand style (cand.css).
+    /// </summary>
+    public class BackGroundControl : FlowLayoutPanel
+    {
+        private BiIniOPProxy _proxy;
+
+        public BackGroundControl()
+        {
+            AutoScroll = true;
+        }
+
+        public BiIniOPProxy proxy
+        {
+            get { return _proxy; }
+            set
+            {
+                _proxy = value;
+                LoadBackgrounds();
+            }
+        }
+
+        private void LoadBackgrounds()
+        {
+            Controls.Clear();
+            string dir = AppDomain.CurrentDomain.BaseDirectory + BiConst.Template + "\\";
+            List<BackGroudStyle> styles;
+            BiCssStyle.LoadBackGroupStyles(dir + "backGroud.css", out styles);
+            foreach (BackGroudStyle style in styles)
+            {
+                style.myIcon.icon = PictureStyleControl.LoadImage(dir + style.myIcon.name);
+                PictureBox demo = new PictureBox();
+                demo.Size = new Size(64, 48);
+                demo.SizeMode = PictureBoxSizeMode.StretchImage;
+                demo.BorderStyle = BorderStyle.FixedSingle;
+                demo.Image = style.myIcon.icon;
+                BackGroudStyle chosen = style;
+                demo.Click += delegate { Apply(chosen, dir); };
+                Controls.Add(demo);
+            }
+        }
+
+        private void Apply(BackGroudStyle style, string dir)
+        {
+            TemplateStyle keyPanel = new TemplateStyle(dir + "keyPanel.css", _proxy);
+            keyPanel.LoadStyle();
+            TemplateStyle cand = new TemplateStyle(dir + "cand.css", _proxy);
+            cand.LoadStyle();
+            ((BiCustomBoxControl)Parent).ApplyBackground(
+                keyPanel.CssStyleList.Find(s => s.styleName == style.keyPanel.styleName),
+                cand.CssStyleList.Find(s => s.styleName == style.cand.styleName));
+        }
+    }
+}

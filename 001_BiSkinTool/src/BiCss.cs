@@ -1,0 +1,140 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Text;
+
+namespace BiSkinTool
+{
+    /// <summary>
+    /// One screen's default.css: its styles, slices and pictures, and the style list ("3" ->
+    /// "3:STYLE3") that the screen's settings files show style values through.
+    /// </summary>
+    public class BiCss
+    {
+        // Template pictures loaded so far; every screen's css draws with them too.
+        private static Dictionary<string, List<BiImgSlice>> s_templateSlices = new Dictionary<string, List<BiImgSlice>>();
+        private static Dictionary<string, Image> s_templateImages = new Dictionary<string, Image>();
+
+        private string _path;
+        private List<BiCssStyle> _styles;
+        private Dictionary<string, List<BiImgSlice>> _slices;
+        private Dictionary<string, Image> _images;
+        private Dictionary<string, string> _styleList = new Dictionary<string, string>();
+
+        public BiCss(string path)
+        {
+            _path = path;
+            BiCssStyle.LoadStyles(path, true, out _styles, out _slices, out _images);
+            foreach (BiCssStyle style in _styles)
+            {
+                _styleList[style.ToString()] = StyleText(style);
+            }
+            MergeTemplateRes();
+        }
+
+        public Dictionary<string, string> StyleList
+        {
+            get { return _styleList; }
+        }
+
+        public List<BiCssStyle> GetCssStyle()
+        {
+            return _styles;
+        }
+
+        public Dictionary<string, List<BiImgSlice>> GetSlice()
+        {
+            return _slices;
+        }
+
+        public Dictionary<string, Image> GetImage()
+        {
+            return _images;
+        }
+
+        public BiCssStyle FindStyle(string id)
+        {
+            return _styles.Find(s => s.ToString() == id);
+        }
+
+        private static string StyleText(BiCssStyle style)
+        {
+            return style.ToString() + ":" + style.styleName;
+        }
+
+        public void LoadTemplateRes(Dictionary<string, List<BiImgSlice>> slices, Dictionary<string, Image> images)
+        {
+            foreach (KeyValuePair<string, List<BiImgSlice>> pair in slices)
+            {
+                s_templateSlices[pair.Key] = pair.Value;
+                s_templateImages[pair.Key] = images[pair.Key];
+            }
+        }
+
+        public void MergeTemplateRes()
+        {
+            foreach (KeyValuePair<string, List<BiImgSlice>> pair in s_templateSlices)
+            {
+                _slices[pair.Key] = pair.Value;
+                _images[pair.Key] = s_templateImages[pair.Key];
+            }
+        }
+
+        /// <summary>
+        /// Adds a copy of the style under the next free STYLEn name and returns its id n.
+        /// </summary>
+        public string AddStyle(BiCssStyle template)
+        {
+            int max = 0;
+            foreach (BiCssStyle s in _styles)
+            {
+                max = Math.Max(max, int.Parse(s.ToString()));
+            }
+            BiCssStyle style = (BiCssStyle)template.Clone();
+            style.styleName = "STYLE" + (max + 1);
+            style.fromUser = false;
+            _styles.Add(style);
+            _styleList[style.ToString()] = StyleText(style);
+            return style.ToString();
+        }
+
+        /// <summary>
+        /// The names of the pictures that the styles use.
+        /// </summary>
+        public List<string> PictureNames()
+        {
+            List<string> names = new List<string>();
+            foreach (BiCssStyle s in _styles)
+            {
+                names.Add(s.refSliceNameNormal);
+                names.Add(s.refSliceNameHighLight);
+            }
+            return names;
+        }
+
+        /// <summary>
+        /// Writes the css back and copies the template pictures that its styles name beside it.
+        /// </summary>
+        public void Save()
+        {
+            string dir = _path.Substring(0, _path.LastIndexOf('\\') + 1);
+            string templateDir = AppDomain.CurrentDomain.BaseDirectory + BiConst.Template + "\\";
+            StringBuilder text = new StringBuilder("[GLOBAL]\r\nSTYLE_NUM=" + _styles.Count + "\r\n\r\n");
+            foreach (BiCssStyle style in _styles)
+            {
+                text.Append(style.GetStr()).Append("\r\n");
+            }
+            File.WriteAllText(_path, text.ToString(), new UTF8Encoding(false));
+            foreach (string name in PictureNames())
+            {
+                if (name == null || !name.StartsWith(TemplateFilePrefix.prefix) || !File.Exists(templateDir + name + ".til"))
+                {
+                    continue;
+                }
+                File.Copy(templateDir + name + ".til", dir + name + ".til", true);
+                File.Copy(templateDir + name + ".png", dir + name + ".png", true);
+            }
+        }
+    }
+}
