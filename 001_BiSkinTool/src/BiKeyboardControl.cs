@@ -69,7 +69,7 @@ namespace BiSkinTool
 
         /// <summary>
         /// Loads fileName of folder (a skin's port or land) with the screen's confs, css and .cnd,
-        /// and draws it.
+        /// shows its categories and draws it.
         /// </summary>
         public void LoadKeyboard(string folder, string fileName, ScreenType screen, BiIniOPProxy proxy)
         {
@@ -91,6 +91,8 @@ namespace BiSkinTool
             _refFileItem.LoadConfFile();
             proxy.AfterLoad(_refFileItem);
             proxy.OnFileSelectionChanged(_refFileItem);
+            // The grids show the new file's rows before its keys report their bounds to them.
+            proxy.PropertiesControl.categoryListBox.UpdateInfo(_refFileItem);
             InitKeyboard(true);
         }
 

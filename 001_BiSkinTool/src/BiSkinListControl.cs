@@ -81,7 +81,6 @@ namespace BiSkinTool
             }
             _refOpProxy.ScreenType = entry.screen;
             _refOpProxy.BiKeyboardControl.LoadKeyboard(entry.folder, entry.fileName, entry.screen, _refOpProxy);
-            _refOpProxy.PropertiesControl.categoryListBox.UpdateInfo(_refOpProxy.BiKeyboardControl.refFileItem);
         }
     }
 }

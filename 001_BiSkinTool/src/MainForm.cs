@@ -541,7 +541,7 @@ namespace BiSkinTool
             if (File.Exists(path))
             {
                 InfoTxt info = new InfoTxt(path);
-                int beginIndex = name.LastIndexOf("\\") + 1;
+                int beginIndex = name.LastIndexOfAny(new char[] { '\\', '/' }) + 1;
                 int endIndex = name.LastIndexOf(".");
                 info.UpdateConf("Name", name.Substring(beginIndex, endIndex - beginIndex));
                 info.Save();

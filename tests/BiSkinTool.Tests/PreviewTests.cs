@@ -1,0 +1,78 @@
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using BiSkinTool;
+using Xunit;
+
+namespace BiSkinTool.Tests
+{
+    public class PreviewTests
+    {
+        private static List<BiKeyLable> Keys(BiKeyboardControl kb)
+        {
+            return kb.BiKeyBoardCantainer.KeyPan.Controls.OfType<BiKeyLable>().ToList();
+        }
+
+        [Fact]
+        public void LoadedKeyboardDrawsEachKeyWithItsStylesAndGenOffsets()
+        {
+            MainForm form = Skin.Open(Skin.Extract());
+            BiKeyboardControl kb = Skin.Proxy(form).BiKeyboardControl;
+            List<BiKeyLable> keys = Keys(kb);
+            Assert.Equal(kb.refFileItem.GetCatItemList("KEY").Count, keys.Count);
+            Assert.NotNull(kb.candFileItem);
+
+            BiKeyLable key = keys[0];
+            Rectangle r = key.Bounds;
+            Bitmap bmp = new Bitmap(kb.BiKeyBoardCantainer.KeyPan.Width, kb.BiKeyBoardCantainer.KeyPan.Height);
+            using (Graphics g = Graphics.FromImage(bmp))
+            {
+                key.DrawStyles(g);
+            }
+            int cx = r.X + r.Width / 2, cy = r.Y + r.Height / 2;
+            // FORE_STYLE 5,6 with POS_TYPE 1,2: the dot moves up by OFFSET1 (0,-10), the bar down by OFFSET2 (0,12).
+            Assert.Equal(Color.FromArgb(20, 20, 20).ToArgb(), bmp.GetPixel(cx, cy - 10).ToArgb());
+            Assert.Equal(Color.FromArgb(200, 40, 40).ToArgb(), bmp.GetPixel(cx, cy + 12).ToArgb());
+            Assert.NotEqual(Color.FromArgb(200, 40, 40).ToArgb(), bmp.GetPixel(cx, cy).ToArgb());
+        }
+
+        [Fact]
+        public void KeyRowAddedOrDeletedAddsOrRemovesItsKeyAndCounter()
+        {
+            MainForm form = Skin.Open(Skin.Extract());
+            BiIniOPProxy proxy = Skin.Proxy(form);
+            BiConfFileItem file = proxy.BiKeyboardControl.refFileItem;
+            int count = Keys(proxy.BiKeyboardControl).Count;
+            BiConfCategoryItem key = file.AddCategoryItem("KEY" + (file.mapRepeatInfo["KEY"] + 1), file.styleList);
+            // The KEY grid holds the new row when it tells the proxy, as after a row typed in.
+            proxy.PropertiesControl.dgvCats.UpdateInfo(file, new BiCatItemList(file, "KEY"));
+            proxy.OnUserAddedRow(key);
+            Assert.Equal(count + 1, Keys(proxy.BiKeyboardControl).Count);
+            Assert.Equal((count + 1).ToString(), file.categoryList["PANEL"].attrList["KEY_NUM"].ToRawString());
+
+            file.categoryList.Remove(key.categoryName);
+            proxy.OnUserDeletedRow(key);
+            Assert.Equal(count, Keys(proxy.BiKeyboardControl).Count);
+            Assert.Equal(count.ToString(), file.categoryList["PANEL"].attrList["KEY_NUM"].ToRawString());
+        }
+
+        [Fact]
+        public void KeyMovedReachesGridAndFileOnSave()
+        {
+            string skin = Skin.Extract();
+            MainForm form = Skin.Open(skin);
+            BiIniOPProxy proxy = Skin.Proxy(form);
+            BiKeyLable key = Keys(proxy.BiKeyboardControl)[0];
+            BiConfCategoryItem cat = (BiConfCategoryItem)key.Tag;
+            key.Location = new Point(key.Left + 7, key.Top + 5);
+            string rect = cat.attrList["VIEW_RECT"].ToRawString();
+            Assert.Equal(string.Format("{0},{1},{2},{3}", key.Left, key.Top, key.Width, key.Height), rect);
+            Assert.Equal(rect, proxy.PropertiesControl.dgvCats.Rows[0].Cells["VIEW_RECT"].Value);
+
+            Skin.Call(form, "Save");
+            string file = proxy.BiKeyboardControl.refFileItem.fileName;
+            Assert.Contains("VIEW_RECT=" + rect, File.ReadAllText(file));
+        }
+    }
+}
