@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Drawing.Imaging;
 using System.IO;
 using System.Text;
 
@@ -114,12 +115,12 @@ namespace BiSkinTool
         }
 
         /// <summary>
-        /// Writes the css back and copies the template pictures that its styles name beside it.
+        /// Writes the css back and, beside it, the template pictures that its styles name, from
+        /// the pictures and slices held here (a template removed from the tool box stays drawn).
         /// </summary>
         public void Save()
         {
             string dir = _path.Substring(0, _path.LastIndexOf('\\') + 1);
-            string templateDir = AppDomain.CurrentDomain.BaseDirectory + BiConst.Template + "\\";
             StringBuilder text = new StringBuilder("[GLOBAL]\r\nSTYLE_NUM=" + _styles.Count + "\r\n\r\n");
             foreach (BiCssStyle style in _styles)
             {
@@ -128,13 +129,37 @@ namespace BiSkinTool
             File.WriteAllText(_path, text.ToString(), new UTF8Encoding(false));
             foreach (string name in PictureNames())
             {
-                if (name == null || !name.StartsWith(TemplateFilePrefix.prefix) || !File.Exists(templateDir + name + ".til"))
+                if (name == null || !name.StartsWith(TemplateFilePrefix.prefix) || !_images.ContainsKey(name))
                 {
                     continue;
                 }
-                File.Copy(templateDir + name + ".til", dir + name + ".til", true);
-                File.Copy(templateDir + name + ".png", dir + name + ".png", true);
+                using (Bitmap image = new Bitmap(_images[name]))
+                {
+                    using (FileStream fs = new FileStream(dir + name + ".png", FileMode.Create))
+                    {
+                        image.Save(fs, ImageFormat.Png);
+                    }
+                }
+                StringBuilder til = new StringBuilder("[GLOBAL]\r\nUSE_ALPHA=1\r\nTILE_NUM=" + _slices[name].Count + "\r\n");
+                foreach (BiImgSlice slice in _slices[name])
+                {
+                    til.Append("\r\n[" + slice.name + "]\r\n").Append(RectLine("SOURCE_RECT", slice.srcRect)).Append(RectLine("INNER_RECT", slice.innerRect));
+                    if (slice.scales != null)
+                    {
+                        til.Append("SCALE=");
+                        for (int i = 0; i < slice.scales.Length; i++)
+                        {
+                            til.Append(slice.scales[i] ? "1" : "0").Append(i < slice.scales.Length - 1 ? "," : "\r\n");
+                        }
+                    }
+                }
+                File.WriteAllText(dir + name + ".til", til.ToString(), new UTF8Encoding(false));
             }
+        }
+
+        private static string RectLine(string key, Rectangle r)
+        {
+            return key + "=" + r.X + "," + r.Y + "," + r.Width + "," + r.Height + "\r\n";
         }
     }
 }

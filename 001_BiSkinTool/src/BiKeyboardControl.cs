@@ -79,6 +79,10 @@ namespace BiSkinTool
                 _css = new BiCss(folder + "\\default.css");
                 _cssList[screen] = _css;
             }
+            // Template pictures added while another screen was shown draw here too.
+            _css.MergeTemplateRes();
+            // Keys chosen on the previous board belong to its file.
+            proxy.SelectedKeyItems = null;
             _confMgr.LoadKeyboardConfs(folder, ".ini", _css.StyleList, screen);
             _refFileItem = _confMgr.GetConfFile(fileName);
             _candFileItem = null;

@@ -25,6 +25,18 @@ namespace BiSkinTool.Tests
         }
 
         [Fact]
+        public void KeysChosenOnOneFileAreForgottenWhenAnotherIsLoaded()
+        {
+            MainForm form = Skin.Open(Skin.Extract());
+            BiIniOPProxy proxy = Skin.Proxy(form);
+            BiKeyLable key = proxy.BiKeyboardControl.BiKeyBoardCantainer.KeyPan.Controls.OfType<BiKeyLable>().Last();
+            Skin.Call(key, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0));
+            Assert.Same(key.Tag, proxy.SelectedKeyItems.Single());
+            ((ListBox)proxy.biSkinListControl.Controls[0]).SelectedIndex = 2;
+            Assert.Null(proxy.SelectedKeyItems);
+        }
+
+        [Fact]
         public void AttributeEditedInGridKeepsValidValueAndFallsBackOnInvalid()
         {
             MainForm form = Skin.Open(Skin.Extract());

@@ -1,5 +1,7 @@
+using System;
 using System.Drawing;
 using System.IO;
+using System.Windows.Forms;
 using BiSkinTool;
 using Xunit;
 
@@ -7,6 +9,38 @@ namespace BiSkinTool.Tests
 {
     public class ToolboxTests
     {
+        private static int s_added;
+
+        /// <summary>
+        /// What 添加 does once a picture is chosen and its inner rectangle marked; returns its
+        /// thumbnail. Each picture has its own colour, as a removed template's name is used again.
+        /// </summary>
+        private static Control AddTemplate(BiCustomBoxControl box, out Color colour)
+        {
+            colour = Color.FromArgb(255, 10, 200, ++s_added);
+            Bitmap image = new Bitmap(20, 20);
+            using (Graphics g = Graphics.FromImage(image))
+            {
+                g.Clear(colour);
+            }
+            Skin.Get<TemplateStyle>(box.pictureStyleControl, "_template").AddTemplate(image, new Rectangle(5, 5, 10, 10), TemplateFilePrefix.prefix);
+            Skin.Call(box.pictureStyleControl, "LoadTemplates");
+            return box.pictureStyleControl.Controls[box.pictureStyleControl.Controls.Count - 2];
+        }
+
+        /// <summary>
+        /// The keyboard as its panel paints it.
+        /// </summary>
+        private static Bitmap Paint(BiKeyboardControl kb)
+        {
+            Bitmap bmp = new Bitmap(kb.BiKeyBoardCantainer.KeyPan.Width, kb.BiKeyBoardCantainer.KeyPan.Height);
+            using (Graphics g = Graphics.FromImage(bmp))
+            {
+                Skin.Call(kb.BiKeyBoardCantainer.KeyPan, "OnPaint", new PaintEventArgs(g, new Rectangle(Point.Empty, bmp.Size)));
+            }
+            return bmp;
+        }
+
         [Fact]
         public void ColourAndTemplateStylesApplyToTheirTargetsAndSurviveSave()
         {
@@ -81,6 +115,41 @@ namespace BiSkinTool.Tests
             Assert.Equal(count, template.CssStyleList.Count);
             Assert.False(File.Exists(png));
             File.Delete(css.Replace('\\', '/'));
+        }
+
+        [Fact]
+        public void TemplateAddedOnOneScreenAppliesOnAnother()
+        {
+            MainForm form = Skin.Open(Skin.Extract());
+            BiIniOPProxy proxy = Skin.Proxy(form);
+            ListBox files = (ListBox)proxy.biSkinListControl.Controls[0];
+            files.SelectedIndex = files.Items.Count - 1;
+            Color colour;
+            Control thumb = AddTemplate(proxy.KeyPanelBox, out colour);
+            files.SelectedIndex = 0;
+            Skin.Call(thumb, "OnClick", EventArgs.Empty);
+            Assert.Equal(colour.ToArgb(), Paint(proxy.BiKeyboardControl).GetPixel(1, 1).ToArgb());
+            thumb.ContextMenu.MenuItems[0].PerformClick();
+        }
+
+        [Fact]
+        public void TemplateRemovedFromToolBoxStaysInTheSkinThatUsesIt()
+        {
+            string skin = Skin.Extract();
+            MainForm form = Skin.Open(skin);
+            BiIniOPProxy proxy = Skin.Proxy(form);
+            Color colour;
+            Control thumb = AddTemplate(proxy.KeyPanelBox, out colour);
+            string name = ((BiCssStyle)thumb.Tag).refSliceNameNormal;
+            Skin.Call(thumb, "OnClick", EventArgs.Empty);
+            thumb.ContextMenu.MenuItems[0].PerformClick();
+            Assert.False(File.Exists(Skin.Bin + "/res/template/" + name + ".png"));
+
+            // MainForm's Save does this, then reloads the board.
+            proxy.BiKeyboardControl.Save(skin, proxy);
+            Assert.True(File.Exists(skin + "/port/" + name + ".png") && File.Exists(skin + "/port/" + name + ".til"));
+            Skin.Call(form, "Save");
+            Assert.Equal(colour.ToArgb(), Paint(proxy.BiKeyboardControl).GetPixel(1, 1).ToArgb());
         }
     }
 }
