@@ -5,7 +5,7 @@ server. The program reaches it as its HTTP proxy (http_proxy=http://127.0.0.1:PO
 fixed host names in NetUtil stay as they are.
 
   /web/is/index/          200, the availability check
-  /skintool_update.php    the latest version, from --latest (or the file given by --latest-file)
+  /skintool_update.php    the latest version, from --latest
   /fb.php (POST)          each feedback form is appended, decoded, to --feedback-log
 
 Usage: python3 stubs/skin_server.py --port 8089 --latest 1.0.0.0 --feedback-log feedback.log
@@ -32,11 +32,7 @@ class Handler(http.server.BaseHTTPRequestHandler):
         if path == "/web/is/index/":
             self.reply(200, "ok")
         elif path == "/skintool_update.php":
-            latest = ARGS.latest
-            if ARGS.latest_file:
-                with open(ARGS.latest_file, encoding="utf-8") as f:
-                    latest = f.read().strip()
-            self.reply(200, latest)
+            self.reply(200, ARGS.latest)
         else:
             self.reply(404, "not found")
 
@@ -57,7 +53,6 @@ def main():
     parser = argparse.ArgumentParser()
     parser.add_argument("--port", type=int, default=8089)
     parser.add_argument("--latest", default="1.0.0.0")
-    parser.add_argument("--latest-file")
     parser.add_argument("--feedback-log", default="feedback.log")
     ARGS = parser.parse_args()
     http.server.ThreadingHTTPServer(("127.0.0.1", ARGS.port), Handler).serve_forever()

@@ -42,21 +42,23 @@ namespace BiSkinTool
                 demo.SizeMode = PictureBoxSizeMode.StretchImage;
                 demo.BorderStyle = BorderStyle.FixedSingle;
                 demo.Image = style.myIcon.icon;
-                BackGroudStyle chosen = style;
-                demo.Click += delegate { Apply(chosen, dir); };
+                demo.Tag = style;
+                demo.Click += new EventHandler(OnDemoClick);
                 Controls.Add(demo);
             }
         }
 
-        private void Apply(BackGroudStyle style, string dir)
+        private void OnDemoClick(object sender, EventArgs e)
         {
+            BackGroudStyle style = (BackGroudStyle)((Control)sender).Tag;
+            string dir = AppDomain.CurrentDomain.BaseDirectory + BiConst.Template + "\\";
             TemplateStyle keyPanel = new TemplateStyle(dir + "keyPanel.css", _proxy);
             keyPanel.LoadStyle();
             TemplateStyle cand = new TemplateStyle(dir + "cand.css", _proxy);
             cand.LoadStyle();
             ((BiCustomBoxControl)Parent).ApplyBackground(
-                keyPanel.CssStyleList.Find(s => s.styleName == style.keyPanel.styleName),
-                cand.CssStyleList.Find(s => s.styleName == style.cand.styleName));
+                BiCss.FindStyle(keyPanel.CssStyleList, style.keyPanel.ToString()),
+                BiCss.FindStyle(cand.CssStyleList, style.cand.ToString()));
         }
     }
 }

@@ -31,20 +31,32 @@ namespace BiSkinTool
                 _handles[i] = handle;
             }
             Hook(key);
-            key.LocationChanged += delegate { PlaceHandles(); };
-            key.SizeChanged += delegate { PlaceHandles(); };
+            key.LocationChanged += new System.EventHandler(OnKeyBoundsChanged);
+            key.SizeChanged += new System.EventHandler(OnKeyBoundsChanged);
         }
 
         private void Hook(Control c)
         {
-            c.MouseDown += delegate(object sender, MouseEventArgs e)
-            {
-                _dragging = e.Button == MouseButtons.Left;
-                _mouseStart = Control.MousePosition;
-                _boundsStart = _key.Bounds;
-            };
-            c.MouseUp += delegate { _dragging = false; };
+            c.MouseDown += new MouseEventHandler(OnMouseDown);
+            c.MouseUp += new MouseEventHandler(OnMouseUp);
             c.MouseMove += new MouseEventHandler(OnMouseMove);
+        }
+
+        private void OnKeyBoundsChanged(object sender, System.EventArgs e)
+        {
+            PlaceHandles();
+        }
+
+        private void OnMouseDown(object sender, MouseEventArgs e)
+        {
+            _dragging = e.Button == MouseButtons.Left;
+            _mouseStart = Control.MousePosition;
+            _boundsStart = _key.Bounds;
+        }
+
+        private void OnMouseUp(object sender, MouseEventArgs e)
+        {
+            _dragging = false;
         }
 
         public void ShowHandles(bool bShow)

@@ -56,7 +56,19 @@ namespace BiSkinTool
 
         public BiCssStyle FindStyle(string id)
         {
-            return _styles.Find(s => s.ToString() == id);
+            return FindStyle(_styles, id);
+        }
+
+        public static BiCssStyle FindStyle(List<BiCssStyle> styles, string id)
+        {
+            foreach (BiCssStyle style in styles)
+            {
+                if (style.ToString() == id)
+                {
+                    return style;
+                }
+            }
+            return null;
         }
 
         private static string StyleText(BiCssStyle style)

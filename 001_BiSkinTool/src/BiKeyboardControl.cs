@@ -89,7 +89,11 @@ namespace BiSkinTool
             string[] cnds = Directory.GetFiles(folder, "*.cnd");
             if (cnds.Length > 0)
             {
-                _candFileItem = _confMgr.GetConfFile(Path.GetFileName(cnds[0])) ?? _confMgr.AddConfFile(cnds[0], _css.StyleList);
+                _candFileItem = _confMgr.GetConfFile(Path.GetFileName(cnds[0]));
+                if (_candFileItem == null)
+                {
+                    _candFileItem = _confMgr.AddConfFile(cnds[0], _css.StyleList);
+                }
                 _candFileItem.LoadConfFile();
             }
             _refFileItem.LoadConfFile();

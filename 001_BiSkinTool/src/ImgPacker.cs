@@ -261,7 +261,10 @@ namespace BiSkinTool
             g.Flush();
             g.Dispose();
             //绘制完成，生成图片
-            using (FileStream fs = new FileStream(this.OutputPath + "\\" + this.OutputFileName + ".png", FileMode.Create)) bmp.Save(fs, ImageFormat.Png);
+            using (FileStream fs = new FileStream(this.OutputPath + "\\" + this.OutputFileName + ".png", FileMode.Create))
+            {
+                bmp.Save(fs, ImageFormat.Png);
+            }
             bmp = null;
 
             // pngArray is the same list object as imgSliceInfoArray, so this reorders the field

@@ -29,7 +29,7 @@ namespace BiSkinTool
             Button remove = new Button();
             remove.Text = "移除";
             remove.Bounds = new Rectangle(320, 40, 90, 25);
-            remove.Click += delegate { if (_files.SelectedIndex >= 0) _files.Items.RemoveAt(_files.SelectedIndex); };
+            remove.Click += new EventHandler(OnRemoveClick);
             Label folderLabel = new Label();
             folderLabel.Text = "输出目录：";
             folderLabel.Bounds = new Rectangle(10, 223, 70, 20);
@@ -47,7 +47,20 @@ namespace BiSkinTool
             merge.Bounds = new Rectangle(320, 290, 90, 25);
             merge.Click += new EventHandler(OnMergeClick);
             Controls.AddRange(new Control[] { _files, add, remove, folderLabel, _folder, browse, nameLabel, _name, merge });
-            FormClosed += delegate { MainForm.mainForm.ChildCloseNotify(this); };
+            FormClosed += new FormClosedEventHandler(ImgPackerForm_FormClosed);
+        }
+
+        private void ImgPackerForm_FormClosed(object sender, FormClosedEventArgs e)
+        {
+            MainForm.mainForm.ChildCloseNotify(this);
+        }
+
+        private void OnRemoveClick(object sender, EventArgs e)
+        {
+            if (_files.SelectedIndex >= 0)
+            {
+                _files.Items.RemoveAt(_files.SelectedIndex);
+            }
         }
 
         private void OnAddClick(object sender, EventArgs e)

@@ -523,7 +523,10 @@ namespace BiSkinTool
                 // becomes 400×222. A capture of width 0 throws DivideByZeroException.
                 int height = src.Height * 400 / src.Width;
                 Image dest = BackEdit.ImgResize(src, new Size(400, height));
-                using (FileStream fs = new FileStream(thumbName, FileMode.Create)) dest.Save(fs, System.Drawing.Imaging.ImageFormat.Png);
+                using (FileStream fs = new FileStream(thumbName, FileMode.Create))
+                {
+                    dest.Save(fs, System.Drawing.Imaging.ImageFormat.Png);
+                }
             }
 
             // 更新Info.txt

@@ -106,7 +106,10 @@ namespace BiSkinTool
             Log.d(fileName);
 
             //将图片保存到res/template目录下面
-            using (FileStream fs = new FileStream(_templateDir + @"\" + fileName + ".png", FileMode.Create)) image.Save(fs, System.Drawing.Imaging.ImageFormat.Png);
+            using (FileStream fs = new FileStream(_templateDir + @"\" + fileName + ".png", FileMode.Create))
+            {
+                image.Save(fs, System.Drawing.Imaging.ImageFormat.Png);
+            }
 
             //copy til文件到res/template目录下面
             string tilPath = _templateDir + @"\" + fileName + ".til";
@@ -145,7 +148,10 @@ namespace BiSkinTool
             Log.d(fileName);
 
             //将图片保存到res/template目录下面
-            using (FileStream fs = new FileStream(_templateDir + @"\" + fileName + ".png", FileMode.Create)) image.Save(fs, System.Drawing.Imaging.ImageFormat.Png);
+            using (FileStream fs = new FileStream(_templateDir + @"\" + fileName + ".png", FileMode.Create))
+            {
+                image.Save(fs, System.Drawing.Imaging.ImageFormat.Png);
+            }
 
             Rectangle rec = new System.Drawing.Rectangle(0, 0, image.Width, image.Height);
             // An all-zero rectangle means no inner area was given, so the whole image is used as

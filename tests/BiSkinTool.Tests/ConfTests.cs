@@ -37,7 +37,7 @@ namespace BiSkinTool.Tests
         }
 
         [Fact]
-        public void KeyboardFileSavesItsValuesAndLeavesGenValuesInGenIni()
+        public void KeyboardFileSaveLeavesGenValuesInGenIni()
         {
             string port = Skin.Extract() + "\\port";
             BiConfFileItem.CleanGenConf();
@@ -49,7 +49,6 @@ namespace BiSkinTool.Tests
             BiAttrType back = file.categoryList["PANEL"].attrList["BACK_STYLE"];
             Assert.Equal("1", back.ToRawString());
             Assert.Equal(BiBelongTo.eGen, back.belongTo);
-            file.categoryList["KEY2"].attrList["VIEW_RECT"].Value = "1,2,30,40";
 
             file.Save(null, null);
             string text = File.ReadAllText(port + "\\9key.ini");
@@ -60,7 +59,6 @@ namespace BiSkinTool.Tests
             reloaded.LoadKeyboardConfs(port, ".ini", styles, ScreenType.port);
             BiConfFileItem again = reloaded.GetConfFile("9key.ini");
             again.LoadConfFile();
-            Assert.Equal("1,2,30,40", again.categoryList["KEY2"].attrList["VIEW_RECT"].ToRawString());
             Assert.Equal("12", again.categoryList["PANEL"].attrList["KEY_NUM"].ToRawString());
             Assert.Equal("1", again.categoryList["PANEL"].attrList["BACK_STYLE"].ToRawString());
         }

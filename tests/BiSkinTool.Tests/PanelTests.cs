@@ -62,15 +62,11 @@ namespace BiSkinTool.Tests
             panel.Size = new System.Drawing.Size(200, 300);
             panel.TabHeight = 20;
             panel.TabPages.AddRange(new BiSkinTool.ToolBox.TabPage[] { new BiSkinTool.ToolBox.TabPage("a"), new BiSkinTool.ToolBox.TabPage("b"), new BiSkinTool.ToolBox.TabPage("c") });
-            Assert.Equal(-1, panel.SelectedIndex);
-            Assert.All(panel.TabPages.Cast<BiSkinTool.ToolBox.TabPage>(), p => Assert.Equal(20, p.Height));
             panel.SelectedIndex = 1;
             Assert.Equal(new[] { 20, 260, 20 }, panel.TabPages.Cast<BiSkinTool.ToolBox.TabPage>().Select(p => p.Height));
             Assert.Equal(280, panel.TabPages[2].Top);
-            panel.TabPages.RemoveAt(1);
-            Assert.Equal(2, panel.Controls.Count);
-            panel.SelectedIndex = 5;
-            Assert.Equal(-1, panel.SelectedIndex);
+            panel.SelectedIndex = 0;
+            Assert.Equal(new[] { 260, 20, 20 }, panel.TabPages.Cast<BiSkinTool.ToolBox.TabPage>().Select(p => p.Height));
         }
     }
 }

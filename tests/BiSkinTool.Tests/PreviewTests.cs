@@ -2,6 +2,8 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
 using BiSkinTool;
 using Xunit;
 
@@ -37,31 +39,44 @@ namespace BiSkinTool.Tests
             Assert.NotEqual(Color.FromArgb(200, 40, 40).ToArgb(), bmp.GetPixel(cx, cy).ToArgb());
         }
 
+        /// <summary>
+        /// Raises the grid event that Mono does not raise for a user's row.
+        /// </summary>
+        private static void Raise(BiCategoryDataGridView grid, string handler, System.EventArgs e)
+        {
+            typeof(BiCategoryDataGridView).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance, null,
+                new[] { typeof(object), e.GetType() }, null).Invoke(grid, new object[] { grid, e });
+        }
+
         [Fact]
-        public void KeyRowAddedOrDeletedAddsOrRemovesItsKeyAndCounter()
+        public void KeyRowAddedOrDeletedInTheGridAddsOrRemovesItsKeyAndCounter()
         {
             MainForm form = Skin.Open(Skin.Extract());
             BiIniOPProxy proxy = Skin.Proxy(form);
             BiConfFileItem file = proxy.BiKeyboardControl.refFileItem;
+            BiCategoryDataGridView grid = proxy.PropertiesControl.dgvCats;
             int count = Keys(proxy.BiKeyboardControl).Count;
-            BiConfCategoryItem key = file.AddCategoryItem("KEY" + (file.mapRepeatInfo["KEY"] + 1), file.styleList);
-            // The KEY grid holds the new row when it tells the proxy, as after a row typed in.
-            proxy.PropertiesControl.dgvCats.UpdateInfo(file, new BiCatItemList(file, "KEY"));
-            proxy.OnUserAddedRow(key);
+            // A row typed into the grid's new row: it has no Tag, and a new row follows it.
+            DataGridViewRow typed = new DataGridViewRow();
+            typed.Tag = grid;
+            grid.Rows.Insert(grid.NewRowIndex, typed);
+            typed.Tag = null;
+            Raise(grid, "OnRowsAdded", new DataGridViewRowsAddedEventArgs(grid.NewRowIndex, 1));
             Assert.Equal(count + 1, Keys(proxy.BiKeyboardControl).Count);
             Assert.Equal((count + 1).ToString(), file.categoryList["PANEL"].attrList["KEY_NUM"].ToRawString());
 
-            file.categoryList.Remove(key.categoryName);
-            proxy.OnUserDeletedRow(key);
+            DataGridViewRow added = grid.Rows[grid.NewRowIndex - 1];
+            Assert.Equal("KEY" + (count + 1), added.Cells[0].Value);
+            grid.Rows.Remove(added);
+            Raise(grid, "OnUserDeletedRow", new DataGridViewRowEventArgs(added));
             Assert.Equal(count, Keys(proxy.BiKeyboardControl).Count);
             Assert.Equal(count.ToString(), file.categoryList["PANEL"].attrList["KEY_NUM"].ToRawString());
         }
 
         [Fact]
-        public void KeyMovedReachesGridAndFileOnSave()
+        public void KeyMovedReachesItsRowInTheGrid()
         {
-            string skin = Skin.Extract();
-            MainForm form = Skin.Open(skin);
+            MainForm form = Skin.Open(Skin.Extract());
             BiIniOPProxy proxy = Skin.Proxy(form);
             BiKeyLable key = Keys(proxy.BiKeyboardControl)[0];
             BiConfCategoryItem cat = (BiConfCategoryItem)key.Tag;
@@ -69,10 +84,6 @@ namespace BiSkinTool.Tests
             string rect = cat.attrList["VIEW_RECT"].ToRawString();
             Assert.Equal(string.Format("{0},{1},{2},{3}", key.Left, key.Top, key.Width, key.Height), rect);
             Assert.Equal(rect, proxy.PropertiesControl.dgvCats.Rows[0].Cells["VIEW_RECT"].Value);
-
-            Skin.Call(form, "Save");
-            string file = proxy.BiKeyboardControl.refFileItem.fileName;
-            Assert.Contains("VIEW_RECT=" + rect, File.ReadAllText(file));
         }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Reflection;
+using System.Windows.Forms;
 using BiSkinTool;
 using Xunit;
 
@@ -55,6 +56,28 @@ namespace BiSkinTool.Tests
         public static object Call(object o, string name, params object[] args)
         {
             return o.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, args);
+        }
+
+        /// <summary>
+        /// Closes the message box that the program shows next, as its OK button does.
+        /// </summary>
+        public static void PressOkOnNextMessageBox()
+        {
+            Timer timer = new Timer();
+            timer.Interval = 100;
+            timer.Tick += (sender, e) =>
+            {
+                foreach (Form open in Application.OpenForms)
+                {
+                    if (open.Modal)
+                    {
+                        timer.Dispose();
+                        open.Close();
+                        return;
+                    }
+                }
+            };
+            timer.Start();
         }
 
         public static BiIniOPProxy Proxy(MainForm form)

@@ -19,9 +19,14 @@ namespace BiSkinTool.UI
             Button ok = new Button();
             ok.Text = "确定";
             ok.Location = new Point(190, 75);
-            ok.Click += delegate { Close(); };
+            ok.Click += new System.EventHandler(OnOkClick);
             Controls.Add(label);
             Controls.Add(ok);
+        }
+
+        private void OnOkClick(object sender, System.EventArgs e)
+        {
+            Close();
         }
     }
 }
