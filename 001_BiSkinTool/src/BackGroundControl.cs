@@ -28,10 +28,15 @@ namespace BiSkinTool
             }
         }
 
+        private static string TemplateDir
+        {
+            get { return AppDomain.CurrentDomain.BaseDirectory + BiConst.Template + "\\"; }
+        }
+
         private void LoadBackgrounds()
         {
             Controls.Clear();
-            string dir = AppDomain.CurrentDomain.BaseDirectory + BiConst.Template + "\\";
+            string dir = TemplateDir;
             List<BackGroudStyle> styles;
             BiCssStyle.LoadBackGroupStyles(dir + "backGroud.css", out styles);
             foreach (BackGroudStyle style in styles)
@@ -51,10 +56,9 @@ namespace BiSkinTool
         private void OnDemoClick(object sender, EventArgs e)
         {
             BackGroudStyle style = (BackGroudStyle)((Control)sender).Tag;
-            string dir = AppDomain.CurrentDomain.BaseDirectory + BiConst.Template + "\\";
-            TemplateStyle keyPanel = new TemplateStyle(dir + "keyPanel.css", _proxy);
+            TemplateStyle keyPanel = new TemplateStyle(TemplateDir + "keyPanel.css", _proxy);
             keyPanel.LoadStyle();
-            TemplateStyle cand = new TemplateStyle(dir + "cand.css", _proxy);
+            TemplateStyle cand = new TemplateStyle(TemplateDir + "cand.css", _proxy);
             cand.LoadStyle();
             ((BiCustomBoxControl)Parent).ApplyBackground(
                 BiCss.FindStyle(keyPanel.CssStyleList, style.keyPanel.ToString()),

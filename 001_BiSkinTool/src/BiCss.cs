@@ -113,15 +113,20 @@ namespace BiSkinTool
         }
 
         /// <summary>
-        /// The names of the pictures that the styles use.
+        /// The names of the pictures that the styles use, each once.
         /// </summary>
         public List<string> PictureNames()
         {
             List<string> names = new List<string>();
             foreach (BiCssStyle s in _styles)
             {
-                names.Add(s.refSliceNameNormal);
-                names.Add(s.refSliceNameHighLight);
+                foreach (string name in new string[] { s.refSliceNameNormal, s.refSliceNameHighLight })
+                {
+                    if (name != null && !names.Contains(name))
+                    {
+                        names.Add(name);
+                    }
+                }
             }
             return names;
         }
@@ -141,7 +146,7 @@ namespace BiSkinTool
             File.WriteAllText(_path, text.ToString(), new UTF8Encoding(false));
             foreach (string name in PictureNames())
             {
-                if (name == null || !name.StartsWith(TemplateFilePrefix.prefix) || !_images.ContainsKey(name))
+                if (!name.StartsWith(TemplateFilePrefix.prefix) || !_images.ContainsKey(name))
                 {
                     continue;
                 }

@@ -115,12 +115,14 @@ namespace BiSkinTool.ToolBox
             if (state != null)
             {
                 int size = System.Math.Min(state.Height, owner.TabHeight);
-                ImageAttributes attributes = new ImageAttributes();
-                if (owner.TransparentColor != Color.Empty)
+                using (ImageAttributes attributes = new ImageAttributes())
                 {
-                    attributes.SetColorKey(owner.TransparentColor, owner.TransparentColor);
+                    if (owner.TransparentColor != Color.Empty)
+                    {
+                        attributes.SetColorKey(owner.TransparentColor, owner.TransparentColor);
+                    }
+                    g.DrawImage(state, new Rectangle(x, (owner.TabHeight - size) / 2, size, size), 0, 0, state.Width, state.Height, GraphicsUnit.Pixel, attributes);
                 }
-                g.DrawImage(state, new Rectangle(x, (owner.TabHeight - size) / 2, size, size), 0, 0, state.Width, state.Height, GraphicsUnit.Pixel, attributes);
                 x += size + 2;
             }
             if (owner.ImageList != null && _imageIndex >= 0 && _imageIndex < owner.ImageList.Images.Count)
