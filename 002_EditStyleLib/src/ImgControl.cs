@@ -148,9 +148,9 @@ namespace EditStyleLib
             }
              else {  //image h >=form h
                 if (imgWidth >= parentWidth) {  //image w>=form w
-                    // When both sides are too big, the longer side picks which dimension is
-                    // fitted, e.g. 1000x2000 in 800x600 fits the height.
-                    if (imgHeight >= imgWidth) {  // image h>=image w
+                    // When both sides are too big, the side that overflows by the larger ratio is
+                    // fitted, e.g. 900x820 in 400x320 fits the height.
+                    if (imgHeight * parentWidth >= imgWidth * parentHeight) {
                         adjustWidth();
                     }
                     else {
@@ -182,6 +182,8 @@ namespace EditStyleLib
 
         private void cut_MouseDown(Object sender, MouseEventArgs e) {
             p1 = e.Location;
+            p2 = p1;
+            p3 = p1;
         }
 
         private void cut_MouseMove(Object sender, MouseEventArgs e) {
@@ -216,8 +218,8 @@ namespace EditStyleLib
         }
 
         private void cut_MouseUp(Object sender, MouseEventArgs e) {
-            // Uses the last clamped p2 from MouseMove; a click with no drag gives a selection with
-            // the last drawn size and position.
+            // Uses the last clamped p2 from MouseMove; a click with no drag gives an empty
+            // selection at the click.
             displayRect = new Rectangle(p3, new Size(Math.Abs(p2.X - p1.X), Math.Abs(p2.Y - p1.Y)));
             if (blurBackgroud) {
                 Bitmap newBackground = new Bitmap(blurImage);
@@ -225,6 +227,9 @@ namespace EditStyleLib
                 // Same rectangle for source and destination, so the selected part is copied
                 // unfaded onto the faded copy at the same place.
                 g.DrawImage(bgImage, displayRect,displayRect, GraphicsUnit.Pixel);
+                g.Dispose();
+                if (this.BackgroundImage != bgImage)
+                    this.BackgroundImage.Dispose();
                 this.BackgroundImage = newBackground;
                 newBackground = null;
             }
@@ -239,6 +244,7 @@ namespace EditStyleLib
             // and higher than the given size.
             Rectangle rec = new Rectangle(p3, new Size(Math.Abs(p2.X - p1.X) - 1, Math.Abs(p2.Y - p1.Y) - 1));
             g.DrawRectangle(p, rec);
+            p.Dispose();
         }
 
         /// <summary>
@@ -265,6 +271,7 @@ namespace EditStyleLib
             Graphics g = Graphics.FromImage(newImg);
             // Cuts from srcImg at full resolution, not from the scaled image shown.
             g.DrawImage(srcImg, new Rectangle(0, 0, r.Width, r.Height), r, GraphicsUnit.Pixel);
+            g.Dispose();
             return newImg;
 
         }

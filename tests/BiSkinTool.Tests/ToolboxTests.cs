@@ -94,6 +94,13 @@ namespace BiSkinTool.Tests
         }
 
         [Fact]
+        public void PictureLargerThanTheCutterIsShownWhole()
+        {
+            EditStyleLib.CutControl cut = new EditStyleLib.CutControl(new Bitmap(900, 820), 400, 320);
+            Assert.True(cut.imgControl.Width <= 400 && cut.imgControl.Height <= 320);
+        }
+
+        [Fact]
         public void TemplateAddedFromPictureAndRemoved()
         {
             MainForm form = Skin.Open(Skin.Extract());
