@@ -248,6 +248,10 @@ namespace BiSkinTool
         
         public override Control CreateControl()
         {
+            if (_styleList == null)
+            {
+                return base.CreateControl();
+            }
 
             ComboBox cb = new ComboBox();
             BiXmlAttrItemDescEnum descEnum = (BiXmlAttrItemDescEnum)typeInfo.strDescVal;

@@ -70,6 +70,9 @@ namespace BiSkinTool
             width = cot.CandPan.Width;
             height = cot.CandPan.Height + cot.keyPan.Height;
             bitmap = BiUtil.GetPart(img, 0, 0, width, height, x, y);
+            g1.Dispose();
+            g2.Dispose();
+            img.Dispose();
 
             return bitmap;
         }
@@ -107,6 +110,7 @@ namespace BiSkinTool
             {
                 Image image = new Bitmap(iImage, (int)size.Width, (int)size.Height);
                 Image image1 = new Bitmap(image);
+                image.Dispose();
                 return image1;
             }
             catch (Exception ex)

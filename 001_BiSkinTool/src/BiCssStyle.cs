@@ -91,6 +91,14 @@ namespace BiSkinTool
             {
                 res += "BORDER_SIZE=" + borderSize + "\r\n";
             }
+            if (fontName != "")
+            {
+                res += "FONT_NAME=" + fontName + "\r\n";
+            }
+            if (colorBorder != Color.Empty)
+            {
+                res += "BORDER_COLOR=" + colorBorder.ToHexColor() + "\r\n";
+            }
             return res;
         }
 

@@ -69,7 +69,7 @@ namespace BiSkinTool
             if ((attrTypeInfo == "BACK_STYLE") || (attrTypeInfo == "FORE_STYLE"))
             {
                 attrType.ToRawString();
-                string refStyleName = currentRow.Cells[args.ColumnIndex].Value.ToString();
+                string refStyleName = Convert.ToString(currentRow.Cells[args.ColumnIndex].Value);
             }
             try
             {

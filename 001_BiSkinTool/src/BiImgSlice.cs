@@ -163,7 +163,11 @@ namespace BiSkinTool
                             // e.g. "button.png".
                             string imgPath = path.Substring(0, path.LastIndexOf('\\') + 1) + slicesName + ".png";
                             FileStream fs = new FileStream(imgPath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
-                            img = Image.FromStream(fs); ;
+                            // A copy, because an image read from a stream needs that stream open.
+                            using (Image loaded = Image.FromStream(fs))
+                            {
+                                img = new Bitmap(loaded);
+                            }
                             fs.Close();
                         }
                     }

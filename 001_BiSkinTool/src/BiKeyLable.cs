@@ -154,8 +154,12 @@ namespace BiSkinTool
             Log.d(this.Bounds.ToString());
             
             BiConfFileItem refFileItem = _biKeyboardControl.confMgr.GetConfFile(GEN_INI);
-            // gen.ini is loaded on every paint, before the loop reads its offset categories.
-            refFileItem.LoadConfFile();
+            // gen.ini is loaded on every paint, before the loop reads its offset categories. A
+            // folder without gen.ini has no offsets.
+            if (refFileItem != null)
+            {
+                refFileItem.LoadConfFile();
+            }
 
             for (int i = 0; i < stylesForeNames.Length; i++)
             {
@@ -198,7 +202,7 @@ namespace BiSkinTool
                 // parent coordinates.
                 g.DrawString(catItem.categoryName.Substring(3),
                              this.Font,
-                             new SolidBrush(Color.Red),
+                             Brushes.Red,
                              this.Location.X + 2, this.Location.Y + 2);
             }
             
@@ -342,12 +346,14 @@ namespace BiSkinTool
                 rectSrc.Y = 0;
                 
                 BiKeyLable.DrawStretchedImage(destRect, g, rectSrc, innerRect, srcBitmap);
+                srcBitmap.Dispose();
             }
             else if(bDrawColor && style != null && style.colorHighLight != Color.Empty)
             {
                 Color colorValue = style.colorHighLight;
                 Brush cb = new SolidBrush(colorValue);
                 g.FillRectangle(cb, destRect);
+                cb.Dispose();
             } 
         }
 
@@ -373,12 +379,14 @@ namespace BiSkinTool
                 rectSrc.Y = 0;
                 
                 BiKeyLable.DrawStretchedImage(destRect, g, rectSrc, innerRect, srcBitmap);
+                srcBitmap.Dispose();
             }
             else if(bDrawColor && style != null && style.colorNormal != Color.Empty)
             {
                 Color colorValue = style.colorNormal;
                 Brush cb = new SolidBrush(colorValue);
                 g.FillRectangle(cb, destRect);
+                cb.Dispose();
             } 
         }
 
@@ -506,6 +514,7 @@ namespace BiSkinTool
             partRectDest.X = destRect.Right - partWidthRight;
             partRectDest.Width = partWidthRight;
             g.DrawImage(img, partRectDest, partRectSrc, GraphicsUnit.Pixel);
+            pen.Dispose();
         }
 
         //本方法用于从图片中截取指定部分
@@ -539,6 +548,7 @@ namespace BiSkinTool
             // the new bitmap. destRect is the area read from originalImg, starting at
             // pOrigStartPointX/Y.
             graphicsObj.DrawImage(originalImg, srcRect, destRect, GraphicsUnit.Pixel);
+            graphicsObj.Dispose();
             return partPicture;
         }
 

@@ -356,7 +356,7 @@ namespace BiSkinTool
        
         public void AddGenConf()
         {
-            if (_strFileName.Contains(".ini") && !fileName.Contains("gen.ini"))
+            if (_strFileName.Contains(".ini") && !fileName.Contains("gen.ini") && genIniMainKeyList != null)
             {
 
                 IniConfFileFromFile(genIniMainKeyList, BiBelongTo.eGen);
@@ -384,7 +384,7 @@ namespace BiSkinTool
 
             CreateDefFile();
 
-                if (_xmlFileItem._strExt == ".ini")
+                if (_xmlFileItem._strExt == ".ini" && genIniMainKeyList != null)
                 {
                     _categoryList["PANEL"].belongTo = BiBelongTo.eSubFile;
                     IniConfFileFromFile(genIniMainKeyList, BiBelongTo.eGen);
@@ -897,7 +897,7 @@ namespace BiSkinTool
 
           
             
-            if (BiConfFileItem.genIniMainKeyList.ContainsKey(panelType))
+            if (BiConfFileItem.genIniMainKeyList != null && BiConfFileItem.genIniMainKeyList.ContainsKey(panelType))
             {
                 BiConfAttrSubKeyList subKeys = BiConfFileItem.genIniMainKeyList[panelType];
                 if(!subKeys.ContainsKey(styleType))
@@ -1047,7 +1047,8 @@ namespace BiSkinTool
                     }
                     else if (str[0] == ';') //注释作为描述保留
                     {
-                        strDesc = str.Trim();
+                        // Consecutive comment lines are kept together, one per line.
+                        strDesc = strDesc == null ? str.Trim() : strDesc + "\r\n" + str.Trim();
 
                     }
                     else //处理每行
@@ -1084,6 +1085,11 @@ namespace BiSkinTool
                             {
                                 MessageBox.Show("你是否在以下语句中使用了全角的 '='?\r\n"
                             + "[" + curCategoryName + "]\r\n" + str);
+                                continue;
+                            }
+                            if (subKeys == null)
+                            {
+                                MessageBox.Show("以下语句之前没有[节]:\r\n" + str);
                                 continue;
                             }
                             BiRawAttr rawAttr = new BiRawAttr();

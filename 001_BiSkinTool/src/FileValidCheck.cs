@@ -30,7 +30,7 @@ namespace BiSkinTool
                     }
                 }
                 // Only .ini files are checked, and each must be detected as UTF-8. Any exception
-                // is shown to the user and the method still returns true.
+                // is shown to the user and the folder counts as invalid.
                 foreach (FileInfo nextFile in theFolder.GetFiles("*.ini"))
                 {
                     string src = theFolder + "\\" + nextFile;
@@ -47,6 +47,7 @@ namespace BiSkinTool
             catch (Exception error)
             {
                 MessageBox.Show(error.Message);
+                return false;
             }
             return true;
         }
@@ -123,13 +124,16 @@ namespace BiSkinTool
                         }
                     }
                 }
-                sr.Close();
                 return true;
             }
             catch (Exception error)
             {
                 MessageBox.Show(error.Message);
                 return false;
+            }
+            finally
+            {
+                sr.Close();
             }
         }
 
@@ -243,10 +247,15 @@ namespace BiSkinTool
                 return;
             }
             // Subfolders and files are removed first, because the directory must be empty before
-            // the non-recursive Delete below.
+            // the non-recursive Delete below. An empty subfolder is left by the call, so it is
+            // deleted here.
             foreach (DirectoryInfo subdirectory in tempdirectory.GetDirectories())
             {
                 FileValidCheck.DeleteFiles(subdirectory.FullName);
+                if (Directory.Exists(subdirectory.FullName))
+                {
+                    subdirectory.Delete();
+                }
             }
             foreach (FileInfo file in tempdirectory.GetFiles())
             {
@@ -265,6 +274,10 @@ namespace BiSkinTool
             foreach (DirectoryInfo subdirectory in tempdirectory.GetDirectories())
             {
                 FileValidCheck.DeleteFiles(subdirectory.FullName);
+                if (Directory.Exists(subdirectory.FullName))
+                {
+                    subdirectory.Delete();
+                }
             }
         }
         public static System.Drawing.Image GetPanelImg(Panel pnl)
@@ -312,7 +325,9 @@ namespace BiSkinTool
                 bmp = new System.Drawing.Bitmap(item.Width, item.Height);
                 item.DrawToBitmap(bmp, new Rectangle(new Point(0, 0), item.Size));
                 g.DrawImage(bmp, item.Location);
+                bmp.Dispose();
             }
+            g.Dispose();
             return bitmap;
         }
         public static byte[] ResizeImageFile(byte[] imageFile, int targetSizeW, int targetSizeH)
@@ -348,8 +363,9 @@ namespace BiSkinTool
                 imgSource.Dispose();
                 bitmap.Dispose();
                 g.Dispose();
-                return ms.GetBuffer();
+                return ms.ToArray();
             }
+            original.Dispose();
             return imageFile;
         }
     }

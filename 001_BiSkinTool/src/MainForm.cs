@@ -107,9 +107,7 @@ namespace BiSkinTool
 
             this.SizeChanged += new System.EventHandler(this.MainForm_SizeChanged);
 
-            // The relative path resolves against the current working directory, not
-            // _ExecutorFolder.
-            System.Drawing.Icon icon = new Icon("res/icon/32_32.ico");
+            System.Drawing.Icon icon = new Icon(Path.Combine(_ExecutorFolder, "res/icon/32_32.ico"));
             this.Icon = icon;
 
             this.DragEnter += new DragEventHandler(bds_DragEnter);
@@ -250,8 +248,8 @@ namespace BiSkinTool
             tp6.AddControl(buttonForeBox);
             tp7.AddControl(buttonClickBox);
 
-            this.groupPanel1.OpenImage = Image.FromFile("res/icon/open.png");
-            this.groupPanel1.CloseImage = Image.FromFile("res/icon/close.png");
+            this.groupPanel1.OpenImage = Image.FromFile(Path.Combine(_ExecutorFolder, "res/icon/open.png"));
+            this.groupPanel1.CloseImage = Image.FromFile(Path.Combine(_ExecutorFolder, "res/icon/close.png"));
             this.groupPanel1.ColorLeft = SystemColors.ControlDarkDark;
             this.groupPanel1.ColorRight = SystemColors.ControlLight;
             this.groupPanel1.TabPages.AddRange(new TabPage[]
@@ -527,6 +525,8 @@ namespace BiSkinTool
                 {
                     dest.Save(fs, System.Drawing.Imaging.ImageFormat.Png);
                 }
+                src.Dispose();
+                dest.Dispose();
             }
 
             // 更新Info.txt

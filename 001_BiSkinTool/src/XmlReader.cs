@@ -56,6 +56,11 @@ namespace BiSkinTool
                 foreach (XmlNode xmlNode_TableAttr in nodeTableAttrList)
                 {
                     XmlAttribute firstAttr = xmlNode_TableAttr.Attributes["output_name"];
+                    if (firstAttr == null)
+                    {
+                        MessageBox.Show("XML中的file没有属性\"output_name\"!");
+                        continue;
+                    }
                     BiXmlFileItem confFileItem = new BiXmlFileItem();
                     confFileList.Add(confFileItem);
                     confFileItem._strExt = firstAttr.Value;
@@ -97,6 +102,11 @@ namespace BiSkinTool
                             }
                         }
                         XmlAttribute attrCategoryName = xmlN.Attributes["name"];
+                        if (attrCategoryName == null)
+                        {
+                            MessageBox.Show("XML中" + confFileItem._strExt + "的type没有属性\"name\"!");
+                            continue;
+                        }
                         BiXmlCategoryItem categoryItem = confFileItem.AddCategoryItem(attrCategoryName.Value, bRepeat);
                         XmlNodeList itemList = xmlN.SelectNodes("attr");
                         foreach (XmlNode xmlItem in itemList)
@@ -116,6 +126,13 @@ namespace BiSkinTool
                                 MessageBox.Show(strMessage);
                                 continue;
                             }
+                            XmlAttribute attrDef = xmlItem.Attributes["default"];
+                            if (attrDef == null)
+                            {
+                                string strMessage = "XML中" + categoryItem._strCategoryname + "的item" + attrName.Value + "没有属性\"default\"!";
+                                MessageBox.Show(strMessage);
+                                continue;
+                            }
                             BiXmlAttrItem xmlItem_ = categoryItem.AddItem(attrName.Value, attrType.Value);
                             
 
@@ -123,13 +140,6 @@ namespace BiSkinTool
                             if (attrOption != null)
                             {
                                 xmlItem_._operations = attrOption.Value;
-                            }
-                            XmlAttribute attrDef = xmlItem.Attributes["default"];
-                            if (attrDef == null)
-                            {
-                                string strMessage = "XML中" + categoryItem._strCategoryname + "的item" + attrName.Value + "没有属性\"default\"!";
-                                MessageBox.Show(strMessage);
-                                continue;
                             }
 
 

@@ -32,6 +32,15 @@ namespace BiSkinTool.Tests
         }
 
         [Fact]
+        public void StartsFromAnotherWorkingFolder()
+        {
+            Directory.SetCurrentDirectory(Path.GetTempPath());
+            MainForm form = new MainForm();
+            Skin.Call(form, "LoadGroupPanel");
+            Assert.NotNull(form.Icon);
+        }
+
+        [Fact]
         public void ImportedSkinIsSavedResetAndExported()
         {
             MainForm form = Skin.Open(null);
@@ -57,6 +66,19 @@ namespace BiSkinTool.Tests
             Assert.NotNull(Entry(dest, "demo.png"));
             Assert.Contains("Name=" + Path.GetFileNameWithoutExtension(dest), Entry(dest, "Info.txt"));
             Assert.Contains("VIEW_RECT=1,1,9,9", Entry(dest, "port/" + Path.GetFileName(Skin.Proxy(form).BiKeyboardControl.refFileItem.fileName)));
+        }
+
+        [Fact]
+        public void StyleFontNameAndBorderColourAreSavedBack()
+        {
+            string skin = Skin.Extract();
+            string css = skin + "/port/default.css";
+            File.WriteAllText(css, File.ReadAllText(css).Replace("[STYLE2]", "[STYLE2]\r\nFONT_NAME=Serif\r\nBORDER_COLOR=FF102030"));
+            MainForm form = Skin.Open(skin);
+            Skin.Call(form, "Save");
+            string saved = File.ReadAllText(css);
+            Assert.Contains("FONT_NAME=Serif", saved);
+            Assert.Contains("BORDER_COLOR=FF102030", saved);
         }
 
         [Fact]

@@ -53,6 +53,9 @@ namespace BiSkinTool.Tests
             size.Cells[1].Value = "abc";
             Assert.Equal(attr.DefaultValue(), attr.ToRawString());
             Assert.Equal(attr.ToString(), size.Cells[1].Value);
+            DataGridViewRow back = grid.Rows.Cast<DataGridViewRow>().First(r => r.Cells[0].Value.ToString() == "BACK_STYLE");
+            back.Cells[1].Value = null;
+            Assert.Equal(BiAttrType.s_strINVALID, back.Cells[1].Value);
         }
 
         [Fact]

@@ -39,6 +39,23 @@ namespace BiSkinTool.Tests
             Assert.NotEqual(Color.FromArgb(200, 40, 40).ToArgb(), bmp.GetPixel(cx, cy).ToArgb());
         }
 
+        [Fact]
+        public void KeyboardFolderWithoutGenIniIsReportedThenLoadedAndDrawn()
+        {
+            string skin = Skin.Extract();
+            File.Delete(skin + "/port/gen.ini");
+            Skin.PressOkOnNextMessageBox();
+            MainForm form = Skin.Open(skin);
+            BiKeyboardControl kb = Skin.Proxy(form).BiKeyboardControl;
+            Assert.Equal(kb.refFileItem.GetCatItemList("KEY").Count, Keys(kb).Count);
+            using (Graphics g = Graphics.FromImage(new Bitmap(kb.BiKeyBoardCantainer.KeyPan.Width, kb.BiKeyBoardCantainer.KeyPan.Height)))
+            {
+                Keys(kb)[0].DrawStyles(g);
+            }
+            Skin.Call(Skin.Proxy(form).BackBox.bgControl.Controls[0], "OnClick", System.EventArgs.Empty);
+            Assert.Equal("tpl0", kb.BiCss.FindStyle(kb.refFileItem.categoryList["PANEL"].attrList["BACK_STYLE"].ToRawString()).refSliceNameNormal);
+        }
+
         /// <summary>
         /// Raises the grid event that Mono does not raise for a user's row.
         /// </summary>

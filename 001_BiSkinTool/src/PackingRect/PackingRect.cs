@@ -200,7 +200,7 @@ namespace BiSkinTool.PackingRect
         }
 
         /// <summary>
-        /// True when p lies strictly inside any placed slice. Points on an edge don't count.
+        /// True when p lies inside any placed slice, its start inclusive and its stop exclusive.
         /// </summary>
         private bool contains(PackPoint p)
         {
@@ -292,7 +292,8 @@ namespace BiSkinTool.PackingRect
 
             Corner c1, c2;
             // Corners that share an X or a Y with another corner are pruned, keeping the one
-            // nearer the origin on the other axis.
+            // nearer the origin on the other axis. After a removal the scan goes on from the
+            // corner that moved into the removed one's place.
             for (int i = 0; i < corners.Count - 1; i++)
             {
                 c1 = corners[i];
@@ -305,10 +306,14 @@ namespace BiSkinTool.PackingRect
                         if (c1.getPoint().getY() < c2.getPoint().getY())
                         {
                             corners.Remove(c2);
+                            j--;
+                            continue;
                         }
                         else
                         {
                             corners.Remove(c1);
+                            i--;
+                            break;
                         }
                     }
 
@@ -317,10 +322,14 @@ namespace BiSkinTool.PackingRect
                         if (c1.getPoint().getX() < c2.getPoint().getX())
                         {
                             corners.Remove(c2);
+                            j--;
+                            continue;
                         }
                         else
                         {
                             corners.Remove(c1);
+                            i--;
+                            break;
                         }
                     }
                 }

@@ -79,8 +79,9 @@ namespace BiSkinTool.PackingRect
 
             int x = p.getX();
             int y = p.getY();
-            // Strict comparisons, so points on an edge are outside.
-            if (x > mStartP.getX() && x < mStopP.getX() && y > mStartP.getY() && y < mStopP.getY())
+            // Start is inclusive and stop exclusive, so the start corner and the left and top
+            // edges are inside.
+            if (x >= mStartP.getX() && x < mStopP.getX() && y >= mStartP.getY() && y < mStopP.getY())
             {
                 return true;
             }
