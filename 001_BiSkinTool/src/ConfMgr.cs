@@ -356,7 +356,7 @@ namespace BiSkinTool
        
         public void AddGenConf()
         {
-            if (_strFileName.Contains(".ini") && !fileName.Contains("gen.ini") && genIniMainKeyList != null)
+            if (_strFileName.Contains(".ini") && !fileName.Contains("gen.ini"))
             {
 
                 IniConfFileFromFile(genIniMainKeyList, BiBelongTo.eGen);
@@ -384,7 +384,7 @@ namespace BiSkinTool
 
             CreateDefFile();
 
-                if (_xmlFileItem._strExt == ".ini" && genIniMainKeyList != null)
+                if (_xmlFileItem._strExt == ".ini")
                 {
                     _categoryList["PANEL"].belongTo = BiBelongTo.eSubFile;
                     IniConfFileFromFile(genIniMainKeyList, BiBelongTo.eGen);
@@ -787,6 +787,9 @@ namespace BiSkinTool
                 {
                     
                     MessageBox.Show("没有找到gen.ini文件");
+                    // This screen then has no gen values, rather than none at all or another
+                    // screen's.
+                    BiConfFileItem.genIniMainKeyList = new BiConfMainKeyList();
                     return;
                 }
                 if (screenType == ScreenType.port)
@@ -897,7 +900,7 @@ namespace BiSkinTool
 
           
             
-            if (BiConfFileItem.genIniMainKeyList != null && BiConfFileItem.genIniMainKeyList.ContainsKey(panelType))
+            if (BiConfFileItem.genIniMainKeyList.ContainsKey(panelType))
             {
                 BiConfAttrSubKeyList subKeys = BiConfFileItem.genIniMainKeyList[panelType];
                 if(!subKeys.ContainsKey(styleType))
