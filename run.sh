@@ -6,5 +6,5 @@ top=$(cd "$(dirname "$0")" && pwd)
 python3 "$top/stubs/skin_server.py" --port 8089 --latest "${LATEST:-1.0.0.0}" --feedback-log "$top/stubs/feedback.log" &
 server=$!
 trap 'kill $server' EXIT
-cd "$top/001_BiSkinTool/bin/Debug/net48"
+cd "$top/BiSkinTool/bin/Debug/net48"
 http_proxy=http://127.0.0.1:8089 MONO_IOMAP=all mono BiSkinTool.exe
