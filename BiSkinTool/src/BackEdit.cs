@@ -62,13 +62,13 @@ namespace BiSkinTool
             g1.ReleaseHdc(dc1);
             g2.ReleaseHdc(dc2);
 
-            BiKeyBoardCantainer cot = proxy.BiKeyboardControl.BiKeyBoardCantainer;
+            BiKeyBoardCantainer container = proxy.BiKeyboardControl.BiKeyBoardCantainer;
             int x, y, width, height;
             Bitmap bitmap;
-            x = cot.CandPan.Bounds.X;
-            y = cot.CandPan.Bounds.Y;
-            width = cot.CandPan.Width;
-            height = cot.CandPan.Height + cot.keyPan.Height;
+            x = container.CandPan.Bounds.X;
+            y = container.CandPan.Bounds.Y;
+            width = container.CandPan.Width;
+            height = container.CandPan.Height + container.keyPan.Height;
             bitmap = BiUtil.GetPart(img, 0, 0, width, height, x, y);
             g1.Dispose();
             g2.Dispose();

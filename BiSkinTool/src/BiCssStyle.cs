@@ -340,7 +340,7 @@ namespace BiSkinTool
                                                     // slice list.
                                                     if (!dict_imgslices.ContainsKey(file_name_nm))
                                                     {
-                                                        int sliceCount_nm;
+                                                        int useAlpha_nm;
                                                         Image im_nm = null;
                                                         string file_path_nm = dir + items_nm[0] + ".til";
                                                         // The settings file's own folder is searched first;
@@ -349,7 +349,7 @@ namespace BiSkinTool
                                                         {
                                                             file_path_nm = res + items_nm[0] + ".til";
                                                         }
-                                                        dict_imgslices[file_name_nm] = BiImgSlice.LoadSlices(file_path_nm, getImage,out sliceCount_nm, out items_nm_str, out im_nm);
+                                                        dict_imgslices[file_name_nm] = BiImgSlice.LoadSlices(file_path_nm, getImage,out useAlpha_nm, out items_nm_str, out im_nm);
                                                         if (getImage)
                                                         {
                                                             dict_images[file_name_nm] = im_nm;
@@ -370,14 +370,14 @@ namespace BiSkinTool
                                                     string file_name_hl = items_hl[0];
                                                     if (!dict_imgslices.ContainsKey(file_name_hl))
                                                     {
-                                                        int sliceCount_hl;
+                                                        int useAlpha_hl;
                                                         Image im_hl = null;
                                                         string file_path_hl = dir + items_hl[0] + ".til";
                                                         if (!System.IO.File.Exists(file_path_hl))
                                                         {
                                                             file_path_hl = res + items_hl[0] + ".til";
                                                         }
-                                                        dict_imgslices[file_name_hl] = BiImgSlice.LoadSlices(file_path_hl, getImage, out sliceCount_hl, out items_hl_str, out im_hl);
+                                                        dict_imgslices[file_name_hl] = BiImgSlice.LoadSlices(file_path_hl, getImage, out useAlpha_hl, out items_hl_str, out im_hl);
                                                         if (getImage)
                                                         {
                                                             dict_images[file_name_hl] = im_hl;

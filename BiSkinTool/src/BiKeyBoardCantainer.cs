@@ -216,8 +216,8 @@ namespace BiSkinTool
             }
 
             BiConfCategoryItem catKeyboard = _keyPan.Tag as BiConfCategoryItem;
-            BiAttrPoint ptRect = catKeyboard.attrList["POS"] as BiAttrPoint;
-            Point newPt = ptRect.ToPoint();
+            BiAttrPoint ptPos = catKeyboard.attrList["POS"] as BiAttrPoint;
+            Point newPt = ptPos.ToPoint();
 
             Size sizeList = _listPan.Size;
 
@@ -248,8 +248,8 @@ namespace BiSkinTool
             }
 
             BiConfCategoryItem catCand = _candPan.Tag as BiConfCategoryItem;
-            BiAttrRect ptRect = catCand.attrList["VIEW_RECT"] as BiAttrRect;
-            Rectangle rect = ptRect.ToRect();
+            BiAttrRect rectCand = catCand.attrList["VIEW_RECT"] as BiAttrRect;
+            Rectangle rect = rectCand.ToRect();
 
             // Types 2 and 4 sit directly above KeyPan, and the configured X is subtracted from
             // KeyPan.Left; e.g. Left 10 and X 4 give 6. Other types keep VIEW_RECT as is, relative

@@ -19,7 +19,7 @@ namespace BiSkinTool
         protected static List<BiCssStyle> _listStyles;
 
         private bool _showHightLight = false;
-        private BiBoundControl _barcodeCtrl;
+        private BiBoundControl _boundCtrl;
         /// <summary>
         /// Static and reassigned by every constructor, so all keys and the static DrawStyle
         /// overloads use the control passed most recently. Those overloads need at least one key
@@ -75,9 +75,9 @@ namespace BiSkinTool
 
         public void ShowHandles(Boolean bShow)
         {
-            // _barcodeCtrl is null until InitEventHandlers or a later parent change creates it, so
+            // _boundCtrl is null until InitEventHandlers or a later parent change creates it, so
             // calling this earlier throws NullReferenceException.
-            _barcodeCtrl.ShowHandles(bShow);
+            _boundCtrl.ShowHandles(bShow);
         }
 
         internal void UpdateRect()
@@ -104,9 +104,9 @@ namespace BiSkinTool
             this.MouseHover += new System.EventHandler(OnMouseHover);
             this.MouseLeave += new System.EventHandler(OnMouseLeave);
 
-            if (_barcodeCtrl == null)
+            if (_boundCtrl == null)
             {
-                _barcodeCtrl = new BiBoundControl(this, proxy);
+                _boundCtrl = new BiBoundControl(this, proxy);
                 this.BorderStyle = BorderStyle.FixedSingle;
                 this.AutoSize = false;
             }
@@ -212,9 +212,9 @@ namespace BiSkinTool
         {
             // Creates the bound control lazily if InitEventHandlers has not. Only this path sets
             // ForeColor to red.
-            if (_barcodeCtrl == null)
+            if (_boundCtrl == null)
             {
-                _barcodeCtrl = new BiBoundControl(this, proxy);
+                _boundCtrl = new BiBoundControl(this, proxy);
                 this.BorderStyle = BorderStyle.FixedSingle;
                 this.AutoSize = false;
                 this.ForeColor = Color.Red;
@@ -538,16 +538,15 @@ namespace BiSkinTool
             // ArgumentException.
             Bitmap partPicture = new Bitmap(pPartWidth, pPartHeight);
             Graphics graphicsObj = Graphics.FromImage(partPicture);
-            Rectangle srcRect = new Rectangle(new Point(pPartStartPointX, pPartStartPointY),
+            Rectangle partRect = new Rectangle(new Point(pPartStartPointX, pPartStartPointY),
                 new Size(pPartWidth, pPartHeight));
 
-            Rectangle destRect = new Rectangle(new Point(pOrigStartPointX, pOrigStartPointY),
+            Rectangle origRect = new Rectangle(new Point(pOrigStartPointX, pOrigStartPointY),
                 new Size(pPartWidth, pPartHeight));
 
-            // In DrawImage(Image, dest, src, unit), the variable srcRect is the destination inside
-            // the new bitmap. destRect is the area read from originalImg, starting at
-            // pOrigStartPointX/Y.
-            graphicsObj.DrawImage(originalImg, srcRect, destRect, GraphicsUnit.Pixel);
+            // partRect is where the part goes inside the new bitmap, origRect the area read from
+            // originalImg.
+            graphicsObj.DrawImage(originalImg, partRect, origRect, GraphicsUnit.Pixel);
             graphicsObj.Dispose();
             return partPicture;
         }
@@ -556,11 +555,11 @@ namespace BiSkinTool
         /// <summary>
         /// Null until InitEventHandlers or a parent change creates it.
         /// </summary>
-        internal BiBoundControl barcodeCtrl
+        internal BiBoundControl boundCtrl
         {
             get
             {
-                return _barcodeCtrl;
+                return _boundCtrl;
             }
         }
     }

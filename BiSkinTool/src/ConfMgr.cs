@@ -861,11 +861,11 @@ namespace BiSkinTool
                 }
             }
 
-            BiConfFileItem confFileItem1 = new BiConfFileItem(styleList, _skinCHs);
-            confFileItem1.fileName = file;
-            _confFileList.Add(confFileItem1);
+            BiConfFileItem newFileItem = new BiConfFileItem(styleList, _skinCHs);
+            newFileItem.fileName = file;
+            _confFileList.Add(newFileItem);
 
-            return confFileItem1;
+            return newFileItem;
 
         }
         public void UpdateGenConfFile(string panelType, int iIndex, string styleName, string styleType)

@@ -503,9 +503,9 @@ namespace BiSkinTool
 
             for (int w = totalArea; w >= minWidth; w--)
             {
-                int size1 = results.Count;
+                int resultCount = results.Count;
                 int h;
-                if (size1 == 0)
+                if (resultCount == 0)
                 {
                     h = maxHeight;
                 }
@@ -513,7 +513,7 @@ namespace BiSkinTool
                 {
                     // The height search resumes from the last kept result's height rather than
                     // from maxHeight.
-                    h = results[size1 - 1].getHeight();
+                    h = results[resultCount - 1].getHeight();
                 }
 
 
@@ -531,11 +531,11 @@ namespace BiSkinTool
                 }
                 if (pr != null)
                 {
-                    if (size1 > 0)
+                    if (resultCount > 0)
                     {
                         // A result is added only if it is no larger than the previous kept one, so
                         // the last entry has the smallest area.
-                        if (pr.getArea() <= results[size1 - 1].getArea() && pr.getArea() > 0)
+                        if (pr.getArea() <= results[resultCount - 1].getArea() && pr.getArea() > 0)
                         {
                             results.Add(pr);
                         }
@@ -601,7 +601,7 @@ namespace BiSkinTool
             // Joins every digit in order and ignores other characters. Example: "btn_2x10.png"
             // gives 210, and a name without digits gives 0. More than nine digits overflow int
             // silently in the default unchecked context.
-            int int_ = 0;
+            int number = 0;
             char word;
 
             for (int i = 0; i < str.Length; i++)
@@ -610,10 +610,10 @@ namespace BiSkinTool
 
                 if (word >= '0' && word <= '9')
                 {
-                    int_ = int_ * 10 + (word - '0');
+                    number = number * 10 + (word - '0');
                 }
             }
-            return int_;
+            return number;
         }
     }
 }

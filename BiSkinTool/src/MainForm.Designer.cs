@@ -40,7 +40,7 @@ namespace BiSkinTool
         private ToolStripMenuItem 检查更新ToolStripMenuItem;
         private void InitializeComponent()
         {
-            BiConfMgr d = new BiConfMgr();
+            BiConfMgr confMgr = new BiConfMgr();
             this.menuStrip1 = new System.Windows.Forms.MenuStrip();
             this.工具ToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.新建皮肤ToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
@@ -236,10 +236,10 @@ namespace BiSkinTool
             this.biKeyboardControl.BackColor = System.Drawing.Color.Transparent;
             this.biKeyboardControl.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
             this.biKeyboardControl.candFileItem = null;
-            d.confDir = null;
-            d.landConfFileList = null;
-            d.portConfFileList = null;
-            this.biKeyboardControl.confMgr = d;
+            confMgr.confDir = null;
+            confMgr.landConfFileList = null;
+            confMgr.portConfFileList = null;
+            this.biKeyboardControl.confMgr = confMgr;
             this.biKeyboardControl.Location = new System.Drawing.Point(144, 28);
             this.biKeyboardControl.Name = "biKeyboardControl";
             this.biKeyboardControl.refFileItem = null;
@@ -266,7 +266,7 @@ namespace BiSkinTool
             this.MainMenuStrip = this.menuStrip1;
             this.Name = "MainForm";
             this.Text = "百度手机输入法皮肤工具";
-            this.Load += new System.EventHandler(this.Form1_Load);
+            this.Load += new System.EventHandler(this.MainForm_Load);
             this.menuStrip1.ResumeLayout(false);
             this.menuStrip1.PerformLayout();
             this.ResumeLayout(false);

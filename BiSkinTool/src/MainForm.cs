@@ -24,7 +24,7 @@ namespace BiSkinTool
         private string _skinDir;
         private string _skinType;
         private string _ExecutorFolder;
-        private string _BackupFolder;
+        private string _BackupFile;
         private string _TemplateFolder;
         private string _WorkingFolder;
         private string _destFile;
@@ -65,7 +65,7 @@ namespace BiSkinTool
             BiConfMgr.IniTypeInfo();
             SetClientSize();
             this._ExecutorFolder = AppDomain.CurrentDomain.BaseDirectory;
-            this._BackupFolder = _ExecutorFolder + "\\work\\backup\\backup.zip";
+            this._BackupFile = _ExecutorFolder + "\\work\\backup\\backup.zip";
             this._TemplateFolder = _ExecutorFolder + "\\res\\skin";
             this._WorkingFolder = _ExecutorFolder + "\\work\\CurrentProject";
             
@@ -132,13 +132,13 @@ namespace BiSkinTool
         {
             try
             {
-                System.Array playerfiles = e.Data.GetData(DataFormats.FileDrop, false) as System.Array;
-                if (playerfiles.Length != 1)
+                System.Array droppedFiles = e.Data.GetData(DataFormats.FileDrop, false) as System.Array;
+                if (droppedFiles.Length != 1)
                 {
                     return;
                 }
 
-                String strFileName = (String)playerfiles.GetValue(0);
+                String strFileName = (String)droppedFiles.GetValue(0);
                 if (File.Exists(strFileName) == false)
                 {
                     return;
@@ -175,9 +175,9 @@ namespace BiSkinTool
                 r.Width = groupPanel1.Width;
                 r.Height = groupPanel1.Bounds.Height;
                 groupPanel1.Bounds = r;
-                Rectangle r4 = propertiesControl1.Bounds;
-                r4.Y = biKeyboardControl.Bounds.Y + biKeyboardControl.Bounds.Height + 5;
-                propertiesControl1.Bounds = r4;
+                Rectangle propertiesBds = propertiesControl1.Bounds;
+                propertiesBds.Y = biKeyboardControl.Bounds.Y + biKeyboardControl.Bounds.Height + 5;
+                propertiesControl1.Bounds = propertiesBds;
                 propertiesControl1.SetSize();
             }
         }
@@ -265,7 +265,7 @@ namespace BiSkinTool
                 });
 
         }
-        private void Form1_Load(object sender, EventArgs e)
+        private void MainForm_Load(object sender, EventArgs e)
         {
             LoadGroupPanel();
             checkUpdate();
@@ -317,7 +317,7 @@ namespace BiSkinTool
             // new one.
             BiUtil.DeleteFolder(_WorkingFolder);
             BackEdit.ExtractZip(fileName, destPath);
-            BiUtil.BackUp(fileName, _BackupFolder);
+            BiUtil.BackUp(fileName, _BackupFile);
             DirectoryInfo d = new DirectoryInfo(destPath);
             // A .bdi package keeps its skin under a "skin" subfolder. The other types use the
             // extracted root.

@@ -20,7 +20,7 @@ namespace BiSkinTool
         private System.ComponentModel.Container components = null;
         private System.Windows.Forms.Button button1;
         private System.Windows.Forms.Button button2;
-        string SelectIndex;
+        string selectedFile;
         private string path;
         
         private BiIniOPProxy _proxy;
@@ -40,12 +40,12 @@ namespace BiSkinTool
             if (filepath != null)
             {
                 this.path = filepath;
-                ArrayList a = GetFiles(path);
+                ArrayList files = GetFiles(path);
                 // False also when the folder cannot be read, because GetFiles swallows errors.
-                if (a.Count == 0)
+                if (files.Count == 0)
                     return false;
                     string  p;
-                    foreach(FileInfo fs in a)
+                    foreach(FileInfo fs in files)
                     {
                         p=fs.FullName;
                         // Every archive is unpacked next to itself, into a folder named after it
@@ -64,7 +64,7 @@ namespace BiSkinTool
         //得到文件列表
         private ArrayList GetFiles(string dir)
         {
-            ArrayList At = new ArrayList();
+            ArrayList files = new ArrayList();
             // On an error the files collected so far are returned.
             try
             {
@@ -80,7 +80,7 @@ namespace BiSkinTool
                         if (fi.GetValue(null).ToString().IndexOf(file.Substring(file.LastIndexOf(".") + 1)) > -1)
                         {
                             FileInfo ft = new FileInfo(file);
-                            At.Add(ft);
+                            files.Add(ft);
                         }
 
                     }
@@ -94,7 +94,7 @@ namespace BiSkinTool
             }
 
 
-            return At;
+            return files;
         }
 
         /// <summary>
@@ -182,23 +182,23 @@ namespace BiSkinTool
             this.Close();
             if (listBox1.SelectedIndex != -1)
             {
-                SelectIndex = listBox1.SelectedItem.ToString();
+                selectedFile = listBox1.SelectedItem.ToString();
                 // The folder name without the extension, matching the one created by ExtractZip in
                 // InitTemplate.
-                string cn = SelectIndex.Substring(0, SelectIndex.LastIndexOf("."));
-                string a = this.path + "\\" + cn;
-                string d = AppDomain.CurrentDomain.BaseDirectory + "\\work\\CurrentProject";
+                string cn = selectedFile.Substring(0, selectedFile.LastIndexOf("."));
+                string templateDir = this.path + "\\" + cn;
+                string workingFolder = AppDomain.CurrentDomain.BaseDirectory + "\\work\\CurrentProject";
                 // Cleared first so files from the previous skin do not remain.
-                BiUtil.DeleteFolder(d);
+                BiUtil.DeleteFolder(workingFolder);
                 FileManager copyfils = new FileManager();
-                copyfils.CopyFolder(a, d);
+                copyfils.CopyFolder(templateDir, workingFolder);
                 copyfils = null;
-                string frm = this.path + "\\" + SelectIndex;
+                string frm = this.path + "\\" + selectedFile;
                 string to = AppDomain.CurrentDomain.BaseDirectory + "\\work\\backup\\backup.zip";
                 BiUtil.BackUp(frm, to);
                 // Keeps the leading dot: "blue.abc" gives ".abc".
-                this._proxy.Main.skinType = SelectIndex.Substring(SelectIndex.LastIndexOf("."));
-                this._proxy.Main.SkinDir = d;
+                this._proxy.Main.skinType = selectedFile.Substring(selectedFile.LastIndexOf("."));
+                this._proxy.Main.SkinDir = workingFolder;
                 // Runs last, after skinType and SkinDir are set.
                 this._proxy.Main.InitBoard();
             }

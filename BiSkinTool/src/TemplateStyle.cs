@@ -115,14 +115,14 @@ namespace BiSkinTool
             string tilPath = _templateDir + @"\" + fileName + ".til";
             File.Copy(til, tilPath);
 
-            int TileNum;
-            string useimg;
+            int useAlpha;
+            string slicesName;
             // LoadSlices reassigns image through its out parameter, so the caller's image is not
             // affected after the save above.
-            List<BiImgSlice> imgSlices = BiImgSlice.LoadSlices(tilPath, false, out TileNum, out useimg, out image);
+            List<BiImgSlice> imgSlices = BiImgSlice.LoadSlices(tilPath, false, out useAlpha, out slicesName, out image);
 
             //将style信息写入css
-            using (StreamWriter bmpTab = new StreamWriter(this._templateCss, true, System.Text.Encoding.UTF8))
+            using (StreamWriter cssWriter = new StreamWriter(this._templateCss, true, System.Text.Encoding.UTF8))
             {
                 // The index is read once before the loop and incremented locally, because
                 // _cssStyleList is not updated while writing; each slice gets a consecutive STYLE
@@ -133,7 +133,7 @@ namespace BiSkinTool
                 {
                     string content = "STYLE" + newStyleIndex;
                     string newContent = GetStyleContent(content, fileName, sliceIndex);
-                    bmpTab.WriteLine(newContent);
+                    cssWriter.WriteLine(newContent);
 
                     newStyleIndex++;
                     sliceIndex += 1;
@@ -190,11 +190,11 @@ namespace BiSkinTool
             //将style信息写入css
             string content = GetCurrentStyleName();
 
-            using (StreamWriter bmpTab = new StreamWriter(this._templateCss, true, System.Text.Encoding.UTF8))
+            using (StreamWriter cssWriter = new StreamWriter(this._templateCss, true, System.Text.Encoding.UTF8))
             {
 
                 string newContent = GetStyleContent(content, fileName, 1);
-                bmpTab.WriteLine(newContent);
+                cssWriter.WriteLine(newContent);
             }
         }
 
@@ -289,11 +289,11 @@ namespace BiSkinTool
 
 
             //写入css
-            using (StreamWriter bmpTab = new StreamWriter(this._templateCss, false, System.Text.Encoding.UTF8))
+            using (StreamWriter cssWriter = new StreamWriter(this._templateCss, false, System.Text.Encoding.UTF8))
             {
                 //写入模板style
-                bmpTab.WriteLine("[GLOBAL]\r\n");
-                bmpTab.WriteLine("STYLE_NUM=" + _cssStyleList.Count + "\r\n");
+                cssWriter.WriteLine("[GLOBAL]\r\n");
+                cssWriter.WriteLine("STYLE_NUM=" + _cssStyleList.Count + "\r\n");
 
                 foreach (BiCssStyle s in _cssStyleList)
                 {
@@ -314,10 +314,10 @@ namespace BiSkinTool
                     {
                         content += "HL_IMG=" + s.refSliceNameHighLight + "," + s.sliceHighLight.name.Substring(3) + "\r\n";
                     }
-                    bmpTab.WriteLine(content);
+                    cssWriter.WriteLine(content);
                 }
 
-                bmpTab.Close();
+                cssWriter.Close();
             }
         }
 

@@ -133,13 +133,13 @@ namespace BiSkinTool
                                 MessageBox.Show(strMessage);
                                 continue;
                             }
-                            BiXmlAttrItem xmlItem_ = categoryItem.AddItem(attrName.Value, attrType.Value);
+                            BiXmlAttrItem attrItem = categoryItem.AddItem(attrName.Value, attrType.Value);
                             
 
                             XmlAttribute attrOption = xmlItem.Attributes["options"];
                             if (attrOption != null)
                             {
-                                xmlItem_._operations = attrOption.Value;
+                                attrItem._operations = attrOption.Value;
                             }
 
 
