@@ -58,7 +58,7 @@ namespace BiSkinTool
             // cannot be used while their HDC is held.
             IntPtr dc1 = g1.GetHdc();
             IntPtr dc2 = g2.GetHdc();
-            BitBlt(dc2, 0, 0, rectScreen.Width, rectScreen.Height, dc1, 0, 0, 13369376);
+            BitBlt(dc2, 0, 0, rectScreen.Width, rectScreen.Height, dc1, 0, 0, (int)CopyPixelOperation.SourceCopy);
             g1.ReleaseHdc(dc1);
             g2.ReleaseHdc(dc2);
 

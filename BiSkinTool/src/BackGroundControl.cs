@@ -38,7 +38,7 @@ namespace BiSkinTool
             Controls.Clear();
             string dir = TemplateDir;
             List<BackGroudStyle> styles;
-            BiCssStyle.LoadBackGroupStyles(dir + "backGroud.css", out styles);
+            BiCssStyle.LoadBackGroupStyles(AppDomain.CurrentDomain.BaseDirectory + TemplateCss.backGroud, out styles);
             foreach (BackGroudStyle style in styles)
             {
                 style.myIcon.icon = PictureStyleControl.LoadImage(dir + style.myIcon.name);
@@ -56,9 +56,9 @@ namespace BiSkinTool
         private void OnDemoClick(object sender, EventArgs e)
         {
             BackGroudStyle style = (BackGroudStyle)((Control)sender).Tag;
-            TemplateStyle keyPanel = new TemplateStyle(TemplateDir + "keyPanel.css", _proxy);
+            TemplateStyle keyPanel = new TemplateStyle(AppDomain.CurrentDomain.BaseDirectory + TemplateCss.keyPanel, _proxy);
             keyPanel.LoadStyle();
-            TemplateStyle cand = new TemplateStyle(TemplateDir + "cand.css", _proxy);
+            TemplateStyle cand = new TemplateStyle(AppDomain.CurrentDomain.BaseDirectory + TemplateCss.cand, _proxy);
             cand.LoadStyle();
             ((BiCustomBoxControl)Parent).ApplyBackground(
                 BiCss.FindStyle(keyPanel.CssStyleList, style.keyPanel.ToString()),

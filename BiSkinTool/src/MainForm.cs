@@ -65,9 +65,9 @@ namespace BiSkinTool
             BiConfMgr.IniTypeInfo();
             SetClientSize();
             this._ExecutorFolder = AppDomain.CurrentDomain.BaseDirectory;
-            this._BackupFile = _ExecutorFolder + "\\work\\backup\\backup.zip";
-            this._TemplateFolder = _ExecutorFolder + "\\res\\skin";
-            this._WorkingFolder = _ExecutorFolder + "\\work\\CurrentProject";
+            this._BackupFile = _ExecutorFolder + BiConst.BackupFile;
+            this._TemplateFolder = _ExecutorFolder + BiConst.TemplateFolder;
+            this._WorkingFolder = _ExecutorFolder + BiConst.WorkingFolder;
             
             this._proxy = (BiIniOPProxy)BiOperationProxy.CreateOpProxy(".ini");
             _proxy.Main = this;
@@ -347,7 +347,7 @@ namespace BiSkinTool
         private void BackUpBdiImg()
         {
             string res = _skinDir + "\\res";
-            string target = _ExecutorFolder + "\\work\\bdi";
+            string target = _ExecutorFolder + BiConst.BdiImgFolder;
             if (Directory.Exists(target))
             {
                 BiUtil.DeleteFolder(target, false);
@@ -376,7 +376,7 @@ namespace BiSkinTool
         private void CopyBackBdiImg()
         {
             string res = _skinDir + "\\res";
-            string target = _ExecutorFolder + "\\work\\bdi";
+            string target = _ExecutorFolder + BiConst.BdiImgFolder;
             if (Directory.Exists(target))
             {
                 string s;
@@ -599,9 +599,9 @@ namespace BiSkinTool
                 return;
             }
             // Replaces CurrentProject with the contents of work\backup\backup, then reloads it.
-            string dest = _ExecutorFolder + "\\work\\CurrentProject";
+            string dest = _ExecutorFolder + BiConst.WorkingFolder;
             BiUtil.DeleteFolder(dest);
-            string source = _ExecutorFolder + "\\work\\backup\\backup";
+            string source = _ExecutorFolder + BiConst.BackupFolder;
             FileManager manager = new FileManager();
             manager.CopyFolder(source, dest);
             manager = null;

@@ -187,14 +187,14 @@ namespace BiSkinTool
                 // InitTemplate.
                 string cn = selectedFile.Substring(0, selectedFile.LastIndexOf("."));
                 string templateDir = this.path + "\\" + cn;
-                string workingFolder = AppDomain.CurrentDomain.BaseDirectory + "\\work\\CurrentProject";
+                string workingFolder = AppDomain.CurrentDomain.BaseDirectory + BiConst.WorkingFolder;
                 // Cleared first so files from the previous skin do not remain.
                 BiUtil.DeleteFolder(workingFolder);
                 FileManager copyfils = new FileManager();
                 copyfils.CopyFolder(templateDir, workingFolder);
                 copyfils = null;
                 string frm = this.path + "\\" + selectedFile;
-                string to = AppDomain.CurrentDomain.BaseDirectory + "\\work\\backup\\backup.zip";
+                string to = AppDomain.CurrentDomain.BaseDirectory + BiConst.BackupFile;
                 BiUtil.BackUp(frm, to);
                 // Keeps the leading dot: "blue.abc" gives ".abc".
                 this._proxy.Main.skinType = selectedFile.Substring(selectedFile.LastIndexOf("."));

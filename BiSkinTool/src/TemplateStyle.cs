@@ -44,7 +44,7 @@ namespace BiSkinTool
         {
             _templateCss = css;
             _proxy = proxy;
-            _templateDir = AppDomain.CurrentDomain.BaseDirectory + "\\res\\template";
+            _templateDir = AppDomain.CurrentDomain.BaseDirectory + BiConst.Template;
 
             // Only the part from the last backslash is compared, so the path must contain a
             // backslash or Substring gets -1 and throws. A css named btnClick.css writes highlight
@@ -175,7 +175,7 @@ namespace BiSkinTool
                 sw.WriteLine("SOURCE_RECT={0},{1},{2},{3}", 0, 0, image.Width, image.Height);
                 // btnFore templates get no INNER_RECT or SCALE lines; all others get a single tile
                 // with unit scaling.
-                if (_templateCss.Contains(@"\res\template\btnFore.css"))
+                if (_templateCss.Contains(TemplateCss.btnFore))
                 {
 
                 }
@@ -226,7 +226,7 @@ namespace BiSkinTool
             content += "FROM_USER=" + 1 + "\r\n";
             // _imgStr is recomputed here from a Contains check, which can differ from the
             // constructor's file-name check for the same path.
-            if (_templateCss.Contains(@"\res\template\btnClick.css"))
+            if (_templateCss.Contains(TemplateCss.btnClick))
             {
                 _imgStr = "HL_IMG=";
             }
@@ -236,7 +236,7 @@ namespace BiSkinTool
             }
             content += _imgStr + imgName + "," + imgIndex + "\r\n";
             // Foreground styles reference the same slice as both normal and highlight image.
-            if (_templateCss.Contains(@"\res\template\btnFore.css"))
+            if (_templateCss.Contains(TemplateCss.btnFore))
             {
                 content += "HL_IMG=" + imgName + "," + imgIndex + "\r\n";
             }
