@@ -16,8 +16,7 @@ namespace BiSkinTool
 
        protected override string BeforSetValue(string str)
         {
-            string strValue = str;
-                string[] strs = strValue.Split(':');
+            string[] strs = str.Split(':');
 
             BiXmlAttrItemDescEnum descEnum = (BiXmlAttrItemDescEnum)(typeInfo.strDescVal);
            
@@ -43,8 +42,7 @@ namespace BiSkinTool
         protected override string  BeforeToString(string str)
         {
             BiXmlAttrItemDescEnum descEnum = (BiXmlAttrItemDescEnum)typeInfo.strDescVal;
-            string str1 = descEnum.strEnums[str];
-            return str1;
+            return descEnum.strEnums[str];
         }
 
         public override DataGridViewCell CreateCell()
@@ -105,8 +103,7 @@ namespace BiSkinTool
             }
             else
             {
-                string strValue = _val;
-                string[] strs = strValue.Split(',');
+                string[] strs = _val.Split(',');
                 Point pt = new Point();
                 pt.X = int.Parse(strs[0]);
                 pt.Y = int.Parse(strs[1]);
@@ -137,8 +134,7 @@ namespace BiSkinTool
             else
             {
 
-                string strValue = _val;
-                string[] strs = strValue.Split(',');
+                string[] strs = _val.Split(',');
                 Rectangle rt = new Rectangle();
                 rt.X = int.Parse(strs[0]);
                 rt.Y = int.Parse(strs[1]);
@@ -196,8 +192,7 @@ namespace BiSkinTool
 
         protected override string BeforSetValue(string str)
         {
-            string strValue = str;
-                string[] strs = strValue.Split(':');
+            string[] strs = str.Split(':');
 
             return strs[0];
         }
@@ -232,7 +227,6 @@ namespace BiSkinTool
             }
             DataGridViewComboBoxCell cell = new DataGridViewComboBoxCell();
 
-            BiXmlAttrItemDescEnum descEnum = (BiXmlAttrItemDescEnum)typeInfo.strDescVal;
             foreach (string strEnum in _styleList.Values)
             {
                 cell.Items.Add(strEnum);
@@ -254,7 +248,6 @@ namespace BiSkinTool
             }
 
             ComboBox cb = new ComboBox();
-            BiXmlAttrItemDescEnum descEnum = (BiXmlAttrItemDescEnum)typeInfo.strDescVal;
             foreach (string strEnum in _styleList.Values)
             {
 
@@ -290,8 +283,7 @@ namespace BiSkinTool
 
         protected override string BeforSetValue(string str)
         {
-            string strValue = str;
-            string[] strs = strValue.Split(':');
+            string[] strs = str.Split(':');
 
             return strs[0];
         }

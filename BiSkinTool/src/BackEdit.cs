@@ -108,7 +108,7 @@ namespace BiSkinTool
         {
             try
             {
-                Image image = new Bitmap(iImage, (int)size.Width, (int)size.Height);
+                Image image = new Bitmap(iImage, size.Width, size.Height);
                 Image image1 = new Bitmap(image);
                 image.Dispose();
                 return image1;

@@ -178,7 +178,7 @@ namespace BiSkinTool
                 {
                     for (int i = 0; i < num; i++)
                     {
-                        int temp = int.Parse(splitStringnum[i]);
+                        int.Parse(splitStringnum[i]);
                     }
                 } 
                 else

@@ -21,12 +21,12 @@ namespace BiSkinTool
             {
                 catItem = (BiConfCategoryItem)Items[SelectedIndex];
                 propertiesControl.dgAttrList.UpdateInfo(catItem);
-                newVisible = propertiesControl.dgAttrList as BiDataGridView;
+                newVisible = propertiesControl.dgAttrList;
             }
             else
             {
                 BiCatItemList catItems = Items[SelectedIndex] as BiCatItemList;
-                newVisible = propertiesControl.dgvCats as BiDataGridView;
+                newVisible = propertiesControl.dgvCats;
                 propertiesControl.dgvCats.UpdateInfo(_fileItem, catItems);
             }
             // Only one grid is visible at a time; the previous one is hidden before the new one is

@@ -87,12 +87,11 @@ namespace BiSkinTool
         /// </summary>
         private void OnRectValueChange(BiConfCategoryItem keyItem,string rect)
         {
-            string strRect = rect;
             DataGridViewRow row = _propertiesControl.dgvCats.Rows[GetKeyRowIndex(keyItem)];
             int iCol = 0;
             foreach(DataGridViewColumn col in _propertiesControl.dgvCats.Columns)
             {
-                if(col.Name == strRect)
+                if(col.Name == rect)
                 {
                     break;
                 }
@@ -153,7 +152,7 @@ namespace BiSkinTool
         /// </summary>
         private int GetKeyRowIndex(BiConfCategoryItem keyItem)
         {
-            int iIndex = 0; ;
+            int iIndex = 0;
             foreach (DataGridViewRow row in PropertiesControl.dgvCats.Rows)
             {
                 BiConfCategoryItem item =row.Tag as BiConfCategoryItem;

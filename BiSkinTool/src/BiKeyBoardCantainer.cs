@@ -84,7 +84,7 @@ namespace BiSkinTool
             BiAttrPoint ptKeyboardSize = _refFileItem.categoryList["PANEL"].attrList["SIZE"] as BiAttrPoint;
             Point pt = ptKeyboardSize.ToPoint();
             sizeKeyboard.Width = pt.X;
-            sizeKeyboard.Height = ptKeyboardSize.ToPoint().Y;
+            sizeKeyboard.Height = pt.Y;
 
             keyPan.InitKeybord(_refOpProxy, sizeKeyboard, _refFileItem, _biKeyboardControl, showNum);
 

@@ -69,7 +69,7 @@ namespace BiSkinTool
             {
                 dataType = BiType.eString;
             }
-            strDescVal = (dataType == BiType.eEnum || dataType == BiType.eStyle) ? new BiXmlAttrItemDescEnum() : new BiXmlAttrItemDescDef();
+            strDescVal = dataType == BiType.eEnum ? new BiXmlAttrItemDescEnum() : new BiXmlAttrItemDescDef();
         }
 
         /// <summary>

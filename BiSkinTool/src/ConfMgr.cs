@@ -224,7 +224,7 @@ namespace BiSkinTool
             }
             finally
             {
-                if (writer != null) ((IDisposable)writer).Dispose();
+                if (writer != null) writer.Dispose();
             }
 
         }   
@@ -325,7 +325,7 @@ namespace BiSkinTool
                 return catItem;
             }
             catItem = new BiConfCategoryItem();
-            catItem.attrList = new BiConfAttrList(); ;
+            catItem.attrList = new BiConfAttrList();
             catItem.categoryName = str;
             catItem.xmlCategoryItem = GetCategoryItem(xmlCategoryItemList, catItem.categoryName);
 

@@ -72,10 +72,9 @@ namespace BiSkinTool
                     o.img.Dispose();
                     continue;
                 }
-                ImgSliceInfo isi = new ImgSliceInfo();
                 // isi is the caller's object, not a copy, so the rect and startPoint set later are
                 // visible to the caller.
-                isi = o;
+                ImgSliceInfo isi = o;
                 // The packing rectangle takes the image's own size, so rect and img agree on width
                 // and height here.
                 isi.rect = new PngRect(isi.img.Width, isi.img.Height, img);
@@ -377,7 +376,7 @@ namespace BiSkinTool
             g.Flush();
             g.Dispose();
             //绘制完成，生成图片
-            bmp.Save(this.OutputPath + "\\" + this.OutputFileName + ".png", ImageFormat.Png); ;
+            bmp.Save(this.OutputPath + "\\" + this.OutputFileName + ".png", ImageFormat.Png);
             bmp = null;
 
             pngArray.Sort(CompareImgIndex);

@@ -312,13 +312,11 @@ namespace BiSkinTool
             }
 
             // 解压皮肤到工作目录
-            string destPath = _WorkingFolder;
             // Clears the working folder first so files from the previous skin do not mix with the
             // new one.
             BiUtil.DeleteFolder(_WorkingFolder);
-            BackEdit.ExtractZip(fileName, destPath);
+            BackEdit.ExtractZip(fileName, _WorkingFolder);
             BiUtil.BackUp(fileName, _BackupFile);
-            DirectoryInfo d = new DirectoryInfo(destPath);
             // A .bdi package keeps its skin under a "skin" subfolder. The other types use the
             // extracted root.
             if (_skinType == ".bdi")
