@@ -28,9 +28,9 @@ namespace BiSkinTool
         }
 
         /// <summary>
-        /// 载入.slice文件和对应的.png文件
+        /// 载入.til文件和对应的.png文件
         /// </summary>
-        /// <param name="path">.slice文件路径</param>
+        /// <param name="path">.til文件路径</param>
         /// <param name="getImage">是否要求同时载入图像</param>
         /// <param name="useAlpha">是否载入了Alpha通道</param>
         /// <param name="slicesName">皮肤名(不带身份扩展名)</param>
@@ -46,7 +46,7 @@ namespace BiSkinTool
             try
             {
                 // Takes the file name after the last backslash and drops the extension, e.g.
-                // "C:\skins\button.slice" gives "button". Without a '.', Substring throws and the
+                // "C:\skins\button.til" gives "button". Without a '.', Substring throws and the
                 // catch below ends the program.
                 slicesName = path.Substring(path.LastIndexOf('\\') + 1);
                 slicesName = slicesName.Substring(0, slicesName.LastIndexOf('.'));
