@@ -38,7 +38,7 @@ namespace BiSkinTool
             Controls.Clear();
             string dir = TemplateDir;
             List<BackGroudStyle> styles;
-            BiCssStyle.LoadBackGroupStyles(AppDomain.CurrentDomain.BaseDirectory + TemplateCss.backGroud, out styles);
+            BiCssStyle.LoadBackGroupStyles(_proxy.BackBox.TemplateCssPath, out styles);
             foreach (BackGroudStyle style in styles)
             {
                 style.myIcon.icon = PictureStyleControl.LoadImage(dir + style.myIcon.name);
@@ -56,9 +56,9 @@ namespace BiSkinTool
         private void OnDemoClick(object sender, EventArgs e)
         {
             BackGroudStyle style = (BackGroudStyle)((Control)sender).Tag;
-            TemplateStyle keyPanel = new TemplateStyle(AppDomain.CurrentDomain.BaseDirectory + TemplateCss.keyPanel, _proxy);
+            TemplateStyle keyPanel = new TemplateStyle(_proxy.KeyPanelBox.TemplateCssPath, _proxy);
             keyPanel.LoadStyle();
-            TemplateStyle cand = new TemplateStyle(AppDomain.CurrentDomain.BaseDirectory + TemplateCss.cand, _proxy);
+            TemplateStyle cand = new TemplateStyle(_proxy.CandBox.TemplateCssPath, _proxy);
             cand.LoadStyle();
             ((BiCustomBoxControl)Parent).ApplyBackground(
                 BiCss.FindStyle(keyPanel.CssStyleList, style.keyPanel.ToString()),
